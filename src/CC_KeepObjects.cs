@@ -1,0 +1,8 @@
+using UnityEngine;
+public class CC_KeepObjects : MonoBehaviour
+{
+    void Awake()
+    {
+        DontDestroyOnLoad(gameObject);
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Forwards a video-ad request by id to CC_Interface.
+/// </summary>
+public class ShowRewardvideos : MonoBehaviour {
+	public void ShowVideos(int id){
+		CC_Interface.Current.ShowVideoAd (id);
+	}
+}

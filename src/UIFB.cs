@@ -1,0 +1,39 @@
+using UnityEngine;
+using System.Collections;
+
+
+public class UIFB : MonoBehaviour 
+{
+	void Start () 
+	{
+	}
+
+	void Update () 
+	{
+		if (Input.GetKeyDown (KeyCode.Escape))
+			Application.Quit ();
+	}
+
+	/// <summary>
+	/// Stores 0 under "dontshowagain", the same value OnClick_Close writes.
+	/// </summary>
+	public void OnClick_DontShow()
+	{
+		PlayerPrefs.SetInt("dontshowagain", 0);
+	}
+
+	public void OnClick_Close()
+	{
+		PlayerPrefs.SetInt("dontshowagain", 0);
+		UIServer.main.OnSound ();
+		UIServer.main.HideAll ();
+	}
+
+	/// <summary>
+	/// Waits 0.2 seconds of scaled time before showing the login page.
+	/// </summary>
+	IEnumerator ShowFBPage(){
+		yield return new WaitForSeconds (0.2f);
+		UIServer.main.ShowLoginFB ();
+	}
+}
