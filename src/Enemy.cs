@@ -71,7 +71,7 @@ public class Enemy : MonoBehaviour
     {
     }
 
-    public void PlayAnimation(string name, int flipX, int flipY)
+    public void PlayAnimation(string name, int flipX = 1, int flipY = 1)
     {
         chip.ticker.transform.localScale = new Vector3(flipX, flipY, 1);
         chip.PlayAnimation(name, false);

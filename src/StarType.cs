@@ -1,0 +1,9 @@
+/// <summary>
+/// The three stars of a level, one per score threshold.
+/// </summary>
+public enum StarType
+{
+	FirstStar,
+	SecondStar,
+	ThirdStar
+}
