@@ -1,5 +1,6 @@
 // The title scene "Main": the timers (first, so the life count is read before the first save),
 // the kept data object (DataAssistant with the saved-data singletons), the settings, and the title canvas with UIMain and its pages.
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using static Host.Kit;
@@ -50,10 +51,14 @@ namespace Host
             Text(reward.coin_object, "Text");
 
             var server = Child(canvas, "UIServer");
-            var pages = new[] { "Achievement", "Leaderboard", "ShopPanel", "LuckyWheel", "DailyGift", "RewardLucky", "QuitPopup" };
-            foreach (var p in pages) Panel(server, p);
-            var s = server.AddComponent<UIServer>();
-            s.pages = System.Array.ConvertAll(pages, p => Page(p));
+            var pages = new List<UIServer.Page>();
+            foreach (var p in new[] { "Achievement", "Leaderboard", "ShopPanel", "LuckyWheel", "DailyGift", "RewardLucky", "QuitPopup" })
+            {
+                Panel(server, p);
+                pages.Add(Page(p));
+            }
+            TitleSocial(canvas, server, pages);
+            server.AddComponent<UIServer>().pages = pages.ToArray();
             Done();
         }
     }
