@@ -13,7 +13,7 @@ namespace Host
 {
     public static class Commands
     {
-        public const string Help = "commands: wait <s> | call <Component>.<Method> [args] | click <object> | tap <object> | drag <object> <object> | key <KeyCode> | away <minutes> | gui [label|#n] [text] | level <n> | show | prefs | quit";
+        public const string Help = "commands: wait <s> | call <Component>.<Method> [args] | click <object> | tap <object> | drag <object> <object>... | key <KeyCode> | away <minutes> | gui [label|#n] [text] | level <n> | show | prefs | quit";
 
         public static string Run(string line)
         {
@@ -28,7 +28,7 @@ namespace Host
                     case "call": return Call(rest);
                     case "click": return Click(rest[0]);
                     case "tap": Tap(Find(rest[0])); return "";
-                    case "drag": Drag(Find(rest[0]), Find(rest[1])); return "";
+                    case "drag": Drag(rest.Select(n => Find(n)).ToArray()); return "";
                     case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest[0])); Engine.Frame(); return "";
                     case "away": return Away(F(rest[0]));
                     case "gui": return Gui(rest);
@@ -61,12 +61,12 @@ namespace Host
             return words;
         }
 
-        /// <summary>A live object by name or path, active ones first.</summary>
-        public static GameObject Find(string name)
+        /// <summary>A live object by name or path, active ones first; only active ones for what a player presses.</summary>
+        public static GameObject Find(string name, bool activeOnly = false)
         {
             var go = GameObject.Find(name);
             if (go) return go;
-            go = Engine.AllObjects().FirstOrDefault(o => o.name == name || Path(o).EndsWith("/" + name));
+            go = Engine.AllObjects().FirstOrDefault(o => (o.name == name || Path(o).EndsWith("/" + name)) && (o.activeInHierarchy || !activeOnly));
             if (!go) throw new ArgumentException("no object " + name);
             return go;
         }
@@ -110,7 +110,7 @@ namespace Host
 
         static string Click(string name)
         {
-            var button = Find(name).GetComponent<Button>();
+            var button = Find(name, true).GetComponent<Button>();
             if (button == null) return "error: " + name + " is not a button";
             UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(button.gameObject);
             button.onClick.Invoke();
@@ -130,17 +130,19 @@ namespace Host
             Engine.Click(ScreenOf(go));
         }
 
-        /// <summary>Mouse down on one object, moved onto another over a few frames, then up.</summary>
-        static void Drag(GameObject from, GameObject to)
+        /// <summary>Mouse down on the first object, moved onto each next one over a few frames (a chain), then up.</summary>
+        static void Drag(GameObject[] path)
         {
-            Input.SetMousePosition(ScreenOf(from));
+            if (path.Length < 2) throw new ArgumentException("drag needs two objects or more");
+            Input.SetMousePosition(ScreenOf(path[0]));
             Input.SetMouseButton(0, true);
             Engine.Frame();
-            for (int i = 1; i <= 4; i++)
-            {
-                Input.SetMousePosition(Vector3.Lerp(ScreenOf(from), ScreenOf(to), i / 4f));
-                Engine.Frame();
-            }
+            for (int k = 1; k < path.Length; k++)
+                for (int i = 1; i <= 4; i++)
+                {
+                    Input.SetMousePosition(Vector3.Lerp(ScreenOf(path[k - 1]), ScreenOf(path[k]), i / 4f));
+                    Engine.Frame();
+                }
             Input.SetMouseButton(0, false);
             Engine.Frame();
         }
@@ -161,7 +163,10 @@ namespace Host
             var controls = GUIRecorder.Controls;
             if (rest.Length > 0)
             {
-                var c = rest[0].StartsWith("#") ? controls.FirstOrDefault(x => "#" + x.Index == rest[0]) : controls.FirstOrDefault(x => x.Label == rest[0]);
+                // A text field has no label of its own: text goes to the field right after the named label or toggle.
+                var named = controls.Where(x => "#" + x.Index == rest[0] || x.Label.Trim() == rest[0].Trim());
+                var c = rest.Length == 1 ? named.FirstOrDefault() : named.Select(x => x.Kind.StartsWith("Text") ? x : controls.ElementAtOrDefault(x.Index + 1))
+                    .FirstOrDefault(x => x != null && x.Kind.StartsWith("Text"));
                 if (c == null) return "error: no control " + rest[0];
                 if (rest.Length > 1) GUIRecorder.Type(c.Index, rest[1]); else GUIRecorder.Press(c.Index);
                 Engine.Frame();

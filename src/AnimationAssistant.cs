@@ -80,6 +80,9 @@ public class AnimationAssistant : MonoBehaviour
 
 		AudioAssistant.Shot("SwapSuccess");
 		SessionAssistant.main.OnMove();
+		// A swap of the tutorial's highlighted chips finishes its step.
+		if (Tutorial.main.isActive)
+			Tutorial.main.NextTutorial();
 		if (mix)
 			Mix(a, b, sa, sb);
 		else if (book)

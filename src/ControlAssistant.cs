@@ -34,7 +34,8 @@ public class ControlAssistant : MonoBehaviour
 		else if (Input.GetMouseButton(0) && pressedChip)
 		{
 			Chip target = GetChipFromTouch();
-			if (target && target != pressedChip && pressedChip.parentSlot && Near(pressedChip, target) && Free(pressedChip) && Free(target))
+			if (target && target != pressedChip && pressedChip.parentSlot && Near(pressedChip, target) && Free(pressedChip) && Free(target)
+				&& (!Tutorial.main.isActive || Tutorial.main.CheckHighlightItems(pressedChip, target)))
 			{
 				AnimationAssistant.main.SwapTwoItem(pressedChip, target);
 				pressedChip = null;

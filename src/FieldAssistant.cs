@@ -278,6 +278,7 @@ public class FieldAssistant : MonoBehaviour
 	void NewWeb(Slot slot, int level)
 	{
 		slot.web = NewLayer("Web_", slot);
+		slot.web.AddComponent<Web>().slot = slot;
 		slot.webLevel = level;
 		SessionAssistant.main.web++;
 		SessionAssistant.main.web_++;

@@ -63,7 +63,14 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static T[] FindObjectsOfType<T>() where T : Object => FindAll(typeof(T)).Cast<T>().ToArray();
         public static Object FindObjectOfType(Type type) => FindAll(type).FirstOrDefault();
-        public static Object[] FindObjectsOfType(Type type) => FindAll(type).ToArray();
+        // As in Unity, the array's own element type is the type asked for, so callers may cast it.
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            var found = FindAll(type).ToArray();
+            var array = (Object[])Array.CreateInstance(type, found.Length);
+            Array.Copy(found, array, found.Length);
+            return array;
+        }
 
         static IEnumerable<Object> FindAll(Type type)
         {
