@@ -17,7 +17,14 @@ namespace Host
                 switch (args[i])
                 {
                     case "--editor": first = Scenes.EditorScene; break;
+                    case "--dev": Scenes.DeveloperOverlay = true; break;
+                    case "--video": VideoAds.Result = args[++i]; break;
                     case "--save": Application.persistentDataPath = args[++i]; break;
+                    case "--login": Facebook.Unity.FB.LoginAnswer = args[++i]; break;
+                    case "--fb-user": Facebook.Unity.FB.LoginUserId = args[++i]; break;
+                    case "--fb-name": Facebook.Unity.FB.LoginUserName = args[++i]; break;
+                    case "--friends": Facebook.Unity.FB.FriendsFile = args[++i]; break;
+                    case "--feed": Scenes.Feed = args[++i]; break;
                     default: script = args[i]; break;
                 }
             }

@@ -135,9 +135,8 @@ public class DailyGift : MonoBehaviour {
 		print ("Difference: " + difference);
 		
 		// The gap is taken from TimeSpan text split into h:m:s. The minus sign is removed so a
-		// clock set back still counts as time passing. In the d.hh:mm:ss form, the day part does
-		// not parse and counts as 0.
-		string[] tempTimeDifference = difference.ToString ().Split (new char[]{ ':' });
+		// clock set back still counts as time passing. Whole days are counted in the hours.
+		string[] tempTimeDifference = ((int)difference.TotalHours + difference.ToString (@"\:mm\:ss")).Split (new char[]{ ':' });
 		
 		tempTimeDifference [0] = tempTimeDifference [0].Replace("-", "");
 		

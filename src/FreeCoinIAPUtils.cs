@@ -135,7 +135,7 @@ public class FreeCoinIAPUtils : MonoBehaviour {
 		System.DateTime oldDate = System.Convert.ToDateTime (PlayerPrefs.GetString ("TimeSpent_FreeIAP", UnbiasedTime.Instance.Now().ToString()));
 
 		System.TimeSpan difference = currentDate.Subtract (oldDate);
-		string[] differenceString = difference.ToString ().Split (new char[] {
+		string[] differenceString = ((int)difference.TotalHours + difference.ToString (@"\:mm\:ss")).Split (new char[] {
 			':'
 		});
 		

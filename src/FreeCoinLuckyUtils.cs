@@ -160,7 +160,7 @@ public class FreeCoinLuckyUtils : MonoBehaviour {
 
 		System.TimeSpan difference = currentDate.Subtract (oldDate);
 
-		string[] differenceString = difference.ToString ().Split (new char[] {
+		string[] differenceString = ((int)difference.TotalHours + difference.ToString (@"\:mm\:ss")).Split (new char[] {
 			':'
 		});
 

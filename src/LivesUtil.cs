@@ -111,9 +111,8 @@ public class LivesUtil : MonoBehaviour
 		print ("oldDate: " + oldDate);
 		TimeSpan difference = currentDate.Subtract (oldDate);           //Time Difference
 		print ("Difference: " + difference);
-		// Reads hours, minutes and seconds from the TimeSpan text; a day part makes the hour field
-		// unparsable, so it counts as 0.
-		string[] diffrenceStringSplit = difference.ToString ().Split (new char[] { ':' });          //Time Difference convert in string and / in the ":"
+		// Reads hours (whole days included), minutes and seconds of the time away.
+		string[] diffrenceStringSplit = ((int)difference.TotalHours + difference.ToString (@"\:mm\:ss")).Split (new char[] { ':' });          //Time Difference convert in string and / in the ":"
 		float hoursIndex;
 		hoursIndex = (float.TryParse (diffrenceStringSplit[0] , out hoursIndex)) ? float.Parse (diffrenceStringSplit[0]) : 0;       //Split into hour minute and seconds
 		float hourseToSec = hoursIndex * 3600;      //To Convert into second

@@ -27,7 +27,7 @@ public class LuckyWheelUtils : MonoBehaviour {
 		if (tempSpin == 1) {
 			playObject.SetActive (true);
 			playObject.GetComponent<Button>().interactable = true;
-			playObject.GetComponentInChildren<Text>().color = Color.white;
+			playObject.GetComponentInChildren<Text>(true).color = Color.white;
 			timeObject.SetActive (false);
 			watchObject.SetActive (false);
 		} else {
@@ -36,13 +36,13 @@ public class LuckyWheelUtils : MonoBehaviour {
 				timeObject.SetActive (false);
 				watchObject.SetActive (true);
 				watchObject.GetComponent<Button>().interactable = true;
-				watchObject.GetComponentInChildren<Text>().color = Color.white;
+				watchObject.GetComponentInChildren<Text>(true).color = Color.white;
 			}else{
 				timeObject.SetActive (true);
 				playObject.SetActive (false);
 				watchObject.SetActive (true);
 				watchObject.GetComponent<Button>().interactable = false;
-				watchObject.GetComponentInChildren<Text>().color = Color.gray;
+				watchObject.GetComponentInChildren<Text>(true).color = Color.gray;
 			}
 		}
 	}

@@ -150,7 +150,7 @@ public class MapEditor : MonoBehaviour
     /// <summary>
     /// Immediate-mode GUI, so it runs and rebuilds every frame. Each exclusive toggle group is
     /// written as "on when none of the others is on". Clicking a second option while one is on
-    /// clears both for a frame, and then the first in the group turns back on.
+    /// leaves both on for one pass, and then only the clicked one stays on.
     /// </summary>
     void OnGUI()
     {
@@ -160,7 +160,7 @@ public class MapEditor : MonoBehaviour
         // The three slot modes are mutually exclusive, and Normal wins by default. OnClick only
         // places items while Normal is on.
         m_normal = GUILayout.Toggle(!(m_block || m_through), "Normal");
-        m_block = GUILayout.Toggle(!(m_block || m_normal), "Block");
+        m_block = GUILayout.Toggle(!(m_through || m_normal), "Block");
         m_through = GUILayout.Toggle(!(m_block || m_normal), "Through");
         GUILayout.EndHorizontal();
         GUILayout.BeginHorizontal(GUILayout.Width(Screen.width / 4), GUILayout.Height(20f));
@@ -454,20 +454,20 @@ public class MapEditor : MonoBehaviour
             return;
         }
         LevelProfile _level = LoadMapAsset(level);
-        // These assign the profile's arrays directly instead of copying them. Later edits then act
-        // on whatever arrays the profile holds.
-        slots = _level.slot;
-        chips = _level.chip;
-        blocks = _level.block;
-        webs = _level.web;
-        ices = _level.Ices;
-        _powerup = _level.powerup;
-        bats = _level.bat;
-        fixedBottles = _level.fixedBottle;
-        enemys = _level.enemy;
-        bottles = _level.bottle;
-        // The target flags are only ever set to true here, never cleared. Any flag left over from
-        // earlier stays on along with the new one.
+        // Copies of the profile's arrays, so edits and Reset leave the loaded level as it was read.
+        slots = (int[])_level.slot.Clone();
+        chips = (int[])_level.chip.Clone();
+        blocks = (int[])_level.block.Clone();
+        webs = (int[])_level.web.Clone();
+        ices = (int[])_level.Ices.Clone();
+        _powerup = (int[])_level.powerup.Clone();
+        bats = (bool[])_level.bat.Clone();
+        fixedBottles = (bool[])_level.fixedBottle.Clone();
+        enemys = (int[])_level.enemy.Clone();
+        bottles = (int[])_level.bottle.Clone();
+        bottleLv = _level.bottleCount;
+        // The target flags are cleared first, so only the loaded level's target is on.
+        edit_scoreTarget = edit_webTarget = edit_iceTarget = edit_EnemyTarget = edit_missionTarget = false;
         edit_Move = _level.gameMode == GameMode.Move;
         edit_Timer = _level.gameMode == GameMode.Timer;
         switch (_level.target)

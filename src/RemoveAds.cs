@@ -137,7 +137,7 @@ public class RemoveAds : MonoBehaviour
 		TimeSpan difference = currentDate.Subtract (oldDate);           //Time Difference
 		print ("Difference: " + difference);
 
-		string diffrenceStringSplit = (difference.ToString ());          //Time Difference convert in string and / in the ":"
+		string diffrenceStringSplit = ((int)difference.TotalHours + difference.ToString (@"\:mm\:ss"));          //Time Difference convert in string and / in the ":"
         // TotalDays is added as is to seconds, so a whole day counts as one second here.
         float countday = (float)(currentDate - oldDate).TotalDays;
         Debug.Log("getDay:" + countday);

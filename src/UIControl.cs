@@ -209,9 +209,9 @@ public class UIControl : MonoBehaviour
 
             // shopObjects are matched to items by position, so there must be at least as many
             // items as objects.
-            shopObjects[k].transform.Find("Text").GetComponentInChildren<Text>().text = items[k].number.ToString();
+            shopObjects[k].transform.Find("Text").GetComponentInChildren<Text>(true).text = items[k].number.ToString();
             GameObject btn = shopObjects[k].transform.Find("Shop_Btn").gameObject;
-         	btn.GetComponentInChildren<Text>().text = items[k].prize.ToString();
+         	btn.GetComponentInChildren<Text>(true).text = items[k].prize.ToString();
             
          	if (items[k].bonus == 0)
             {
@@ -219,7 +219,7 @@ public class UIControl : MonoBehaviour
             }
             else
             {
-                shopObjects[k].transform.Find("Bonus").gameObject.GetComponentInChildren<Text>().text = items[k].bonus.ToString() + "%\n EXTRA";
+                shopObjects[k].transform.Find("Bonus").gameObject.GetComponentInChildren<Text>(true).text = items[k].bonus.ToString() + "%\n EXTRA";
             }
         }
 
@@ -230,9 +230,9 @@ public class UIControl : MonoBehaviour
             // shopObjects1 are matched by name; an id missing from the data leaves shopItem null.
             ShopItem shopItem = items.Find(delegate(ShopItem t) { return t.id == id; } );
 
-            shopObjects1[k].transform.Find("Text").GetComponentInChildren<Text>().text = shopItem.number.ToString();
+            shopObjects1[k].transform.Find("Text").GetComponentInChildren<Text>(true).text = shopItem.number.ToString();
             GameObject btn = shopObjects1[k].transform.Find("Shop_Btn").gameObject;
-            btn.GetComponentInChildren<Text>().text = shopItem.prize.ToString();
+            btn.GetComponentInChildren<Text>(true).text = shopItem.prize.ToString();
             
             if (shopItem.bonus == 0)
             {
@@ -240,7 +240,7 @@ public class UIControl : MonoBehaviour
             }
             else
             {
-                shopObjects1[k].transform.Find("Bonus").gameObject.GetComponentInChildren<Text>().text = shopItem.bonus.ToString() + "%\n EXTRA";
+                shopObjects1[k].transform.Find("Bonus").gameObject.GetComponentInChildren<Text>(true).text = shopItem.bonus.ToString() + "%\n EXTRA";
             }
         }
 
@@ -270,11 +270,11 @@ public class UIControl : MonoBehaviour
 
             // change buy button
             var btn = coinObjects[k].transform.Find("Buy_Btn").gameObject;
-            btn.GetComponentInChildren<Text>().text = prizes[k];
+            btn.GetComponentInChildren<Text>(true).text = prizes[k];
         }
         if (saleLabel)
         if(enableSaleOff)
-            saleLabel.GetComponentInChildren<Text>().text = "Sale Off " + saleOff.ToString() + "%";
+            saleLabel.GetComponentInChildren<Text>(true).text = "Sale Off " + saleOff.ToString() + "%";
         else saleLabel.SetActive(false);
     }
     #endregion

@@ -482,8 +482,8 @@ public class UIServer : MonoBehaviour
 	public void ShowBackHelp()
 	{
         helpCount--;
-        // C# % keeps the sign, so going back from 0 gives -1 and the name "HelpPopup-1".
-        helpCount = helpCount % 6;
+        // Wraps back from 0 to 5 (C# % keeps the sign, so 6 is added first).
+        helpCount = (helpCount + 6) % 6;
 		ShowPage("HelpPopup" + helpCount);
 		AudioAssistant.Shot("open_popup");
 	}

@@ -87,6 +87,14 @@ public sealed class GameRun : IDisposable
     public void Dispose()
     {
         Engine.Reset();
+        // the outside services' stand-ins forget this run
+        Facebook.Unity.FB.Reset();
+        Facebook.Unity.FB.LoginAnswer = "success";
+        Facebook.Unity.FB.LoginUserId = Facebook.Unity.FB.LoginUserName = Facebook.Unity.FB.FriendsFile = null;
+        Host.Scenes.Feed = "";
+        GameSparks.Api.GameSparksServer.Reset();
+        Billing.ApprovedByTest = false;
+        VideoAds.Result = "finished";
         try { Directory.Delete(Root, true); } catch (IOException) { }
     }
 }

@@ -17,7 +17,6 @@ namespace Host
             var lucky = timers.AddComponent<FreeCoinLuckyUtils>();
             lucky.warningIcon = Child(timers, "WarningIcon");
             lucky.warningIconPopup = Child(timers, "WarningIconPopup");
-            lucky.luckyObject = Child(timers, "LuckyObject");
             var iap = timers.AddComponent<FreeCoinIAPUtils>();
             iap.warningObject = Child(timers, "FreeCoinWarning");
             var gift = timers.AddComponent<DailyGift>();

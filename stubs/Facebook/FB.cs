@@ -7,7 +7,7 @@
 //   FB.LoginUserName  the user's name; when null "User <id>".
 //   FB.FriendsFile    path of the friends file below; missing or null: no friends.
 //   FB.AppId          the app id the game puts in front of "/scores".
-// Records: FB.Requests (every AppRequest sent) and FB.Shares (every ShareLink). FB.Reset() clears the
+// Records (and logs): FB.Requests (every AppRequest sent) and FB.Shares (every ShareLink). FB.Reset() clears the
 // SDK state (initialised, signed in, the records) but not the settings.
 //
 // Friends file (Graph shape, what the game reads from /me/invitable_friends and the scores call):
@@ -194,6 +194,7 @@ namespace Facebook.Unity
                     To = recipients,
                 };
                 Requests.Add(record);
+                Debug.Log("FB.AppRequest \"" + message + "\" to " + string.Join(", ", recipients));
                 result.RequestID = record.RequestId;
                 result.To = recipients;
                 result.RawResult = new JsonObject
@@ -207,6 +208,7 @@ namespace Facebook.Unity
 
         public static void ShareLink(Uri contentURL = null, string contentTitle = "", string contentDescription = "", Uri photoURL = null)
         {
+            Debug.Log("FB.ShareLink " + contentURL);
             Shares.Add(new ShareRecord
             {
                 From = IsLoggedIn ? AccessToken.CurrentAccessToken.UserId : null,

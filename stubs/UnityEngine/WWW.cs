@@ -39,7 +39,11 @@ namespace UnityEngine
             string target = url ?? "";
             foreach (var (from, to) in redirects)
                 if (target.StartsWith(from, StringComparison.Ordinal)) { target = to + target.Substring(from.Length); break; }
-            Task.Run(() => Fetch(target));
+            // A local file is read at once; a web address in the background.
+            if (target.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || target.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
+                Task.Run(() => Fetch(target));
+            else
+                Fetch(target);
         }
 
         void Fetch(string target)
