@@ -53,6 +53,16 @@ namespace Host
             return b;
         }
 
+        // A video button: the UnityAdsButton subclass and ShowRewardvideos on the button, so the result
+        // reaches the button that asked.
+        public static T Video<T>(GameObject parent, string name, int id, string label) where T : UnityAdsButton
+        {
+            var b = Button(parent, name, null, label);
+            var videos = b.gameObject.AddComponent<ShowRewardvideos>();
+            b.onClick.AddListener(() => videos.ShowVideos(id));
+            return b.gameObject.AddComponent<T>();
+        }
+
         /// <summary>A page panel under the UIServer object; UIServer hides it in its Awake.</summary>
         public static GameObject Panel(GameObject server, string name)
         {

@@ -13,11 +13,11 @@ public class InstructionUI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Called through NotificationCenter with the text as its argument; registration in Start
+	/// Called through NotificationCenter with the text under "1"; registration in Start
 	/// misses earlier posts.
 	/// </summary>
-	public void SetInstruction(string receivedData)
+	public void SetInstruction(Notification receivedData)
 	{
-		 GetComponent<UnityEngine.UI.Text>().text=(string) receivedData;
+		 GetComponent<UnityEngine.UI.Text>().text=(string) receivedData.data["1"];
 	}
 }

@@ -72,6 +72,19 @@ public class SessionAssistant : MonoBehaviour
 		movesCount = profile.gameMode == GameMode.Move ? profile.moveCount : profile.duraction;
 		GamePlayUI.main.Initialize();
 		playing = true;
+		if (profile.isTutorial)
+			StartCoroutine(PostInstruction(profile.strTutorial));
+	}
+
+	/// <summary>
+	/// The level's instruction goes out a frame later, once InstructionUI listens.
+	/// </summary>
+	IEnumerator PostInstruction(string text)
+	{
+		yield return null;
+		Hashtable data = new Hashtable();
+		data.Add("1", text);
+		NotificationCenter.DefaultCenter.PostNotification(this, "SetInstruction", data);
 	}
 
 	void Update()

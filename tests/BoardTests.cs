@@ -83,6 +83,7 @@ public class BoardTests
         Assert.True(GameObject.Find("Canvas/Background").transform.GetChild(0).gameObject.activeSelf);
         Assert.False(GameObject.Find("Canvas/Background").transform.GetChild(1).gameObject.activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("begin"));
+        Assert.Equal("Reach 1000 points in 20 moves", Text("Canvas/Instruction"));
     }
 
     [Fact]

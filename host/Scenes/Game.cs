@@ -195,7 +195,7 @@ namespace Host
             Button(time, "Btn_Close", () => us.Close_OnClickExtra());
 
             var video = Page("VideoPopupMove");
-            Button(video, "Btn_Video", () => CC_Interface.Current.ShowVideoAd(11)).gameObject.AddComponent<RewardMoveAdsButton>().showReward = reward;
+            Video<RewardMoveAdsButton>(video, "Btn_Video", 11, null).showReward = reward;
             Button(video, "Btn_Close", () => us.Close_OnClickCancelVideo());
             Button(Page("VideoPopupTime"), "Btn_Close", () => us.Close_OnClickCancelVideo());
             Button(Page("ExtraMovePopup"), "Btn_Close", () => us.Close_OnClickBuyExtra());
@@ -314,7 +314,7 @@ namespace Host
             for (int i = 0; i < 3; i++)
             {
                 bat.parent[i] = Child(go, "Path" + i);
-                for (int p = 1; p <= 3; p++) Child(bat.parent[i], p.ToString());
+                for (int p = 1; p <= 4; p++) Child(bat.parent[i], p.ToString());
                 bat.childBat[i] = Child(go, "Bird" + i, false);
                 bat.childBat[i].AddComponent<Spine.Unity.SkeletonAnimation>();
                 bat.childBat[i].AddComponent<BirdFlyFollowPath>().parent = bat.parent[i].transform;

@@ -63,8 +63,7 @@ namespace Host
             // The reward popup can also be confirmed by watching a video.
             var reward = canvas.GetComponentInChildren<ShowReward>(true);
             tutorial.showReward = reward;
-            var video = Button(reward.gameObject, "Btn_Video", () => CC_Interface.Current.ShowVideoAd(12)).gameObject;
-            video.AddComponent<RewardSpecialAdsButton>().showreward = reward;
+            Video<RewardSpecialAdsButton>(reward.gameObject, "Btn_Video", 12, null).showreward = reward;
         }
 
         static void BoosterCounter<T>(GameObject canvas, string button) where T : NumberBoosterUI

@@ -170,15 +170,5 @@ namespace Host
             Text(label, "Text");
             row.AddComponent<T>().label = label;
         }
-
-        // A video button: the UnityAdsButton subclass and ShowRewardvideos on the button, so the result
-        // reaches the button that asked.
-        static T Video<T>(GameObject parent, string name, int id, string label) where T : UnityAdsButton
-        {
-            var b = Button(parent, name, null, label);
-            var videos = b.gameObject.AddComponent<ShowRewardvideos>();
-            b.onClick.AddListener(() => videos.ShowVideos(id));
-            return b.gameObject.AddComponent<T>();
-        }
     }
 }
