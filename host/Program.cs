@@ -19,6 +19,7 @@ namespace Host
                     case "--editor": first = Scenes.EditorScene; break;
                     case "--dev": Scenes.DeveloperOverlay = true; break;
                     case "--video": VideoAds.Result = args[++i]; break;
+                    case "--seed": UnityEngine.Random.InitState(int.Parse(args[++i])); break;
                     case "--save": Application.persistentDataPath = args[++i]; break;
                     case "--login": Facebook.Unity.FB.LoginAnswer = args[++i]; break;
                     case "--fb-user": Facebook.Unity.FB.LoginUserId = args[++i]; break;
