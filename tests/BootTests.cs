@@ -84,6 +84,7 @@ public class BootTests
 
         run.Do("away 20");
         Assert.Equal(3, LivesUtil.LifeCounter);
+        Assert.InRange(LivesUtil.main.TimeLeft, 595, 600);
         run.Do("away 60");
         Assert.Equal(5, LivesUtil.LifeCounter);
     }

@@ -159,19 +159,6 @@ public class MenuTests
     }
 
     [Fact]
-    public void LivesRefillOneEveryFifteenMinutesAwayAndStopAtFive()
-    {
-        using var run = ToMenu(r => Lives(1));
-        run.Do("away 35");
-        Assert.Equal(3, LivesUtil.LifeCounter);
-        Assert.InRange(LivesUtil.main.TimeLeft, 595, 600);
-        run.Do("away 60");
-        Assert.Equal(5, LivesUtil.LifeCounter);
-        run.Do("wait 1");
-        Assert.Equal("MAX", T("Canvas/Lives/Time"));
-    }
-
-    [Fact]
     public void SettingsToggleTheirFlagsAndVolumesAndSurviveARestart()
     {
         using var run = ToMenu();
