@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static BoardTests;
 
 public class BoosterTests
 {
@@ -16,15 +17,11 @@ public class BoosterTests
         for (int i = 0; i < stock.Length; i += 2) FieldData.main.AddBooster(new BoosterObj(stock[i], stock[i + 1]));
         if (!tutorial) FieldData.main.tutorials.Remove(level);
         foreach (var id in picks) DataAssistant.main.boosters[id] = true;
-        DataAssistant.main.SetLevelProfile(level);
-        DataAssistant.main.LoadLevel();
-        Assert.True(run.Scene("Game"));
-        Assert.True(run.Until(() => FieldAssistant.main && FieldAssistant.main.field != null));
+        BoardTests.Enter(run, level);
         Assert.True(run.Until(() => SessionAssistant.main.CanIWait() && (!Tutorial.main.isActive || Tutorial.main.uiTutorial.text.text != ""), 5));
         return run;
     }
 
-    static Chip At(int x, int y) => FieldAssistant.main.GetSlot(x, y).GetChip();
     static string Row(int y, int from, int to) => string.Join(" ", Enumerable.Range(from, to - from + 1).Select(x => "Slot_" + x + "x" + y));
 
     [Fact]
