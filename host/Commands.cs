@@ -112,6 +112,7 @@ namespace Host
         {
             var button = Find(name, true).GetComponent<Button>();
             if (button == null) return "error: " + name + " is not a button";
+            if (!button.IsActive() || !button.IsInteractable()) return "error: " + name + " is not interactable";
             UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(button.gameObject);
             button.onClick.Invoke();
             Engine.Frame();
