@@ -79,9 +79,13 @@ namespace Host
             return path;
         }
 
+        /// <summary>Methods only an approved store purchase reaches (CC_Interface.PurchaseItem): no button calls them.</summary>
+        static readonly string[] PaidOnly = { "RemoveAds.BuyRemoveAdsSuccess", "RemoveAds.BuyRemoveAds", "RemoveAds.ActiveRemoveAds", "RemoveAdsPurchaseButton.SetInActive" };
+
         /// <summary>What a Button's OnClick entry does: a method on a live component, with arguments.</summary>
         static string Call(string[] rest)
         {
+            if (PaidOnly.Contains(rest[0])) return "error: only an approved store purchase reaches " + rest[0];
             var dot = rest[0].LastIndexOf('.');
             string typeName = rest[0].Substring(0, dot), method = rest[0].Substring(dot + 1);
             var target = Engine.AllObjects().Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<Component>())

@@ -213,6 +213,15 @@ public class ShopTests
     }
 
     [Fact]
+    public void CallRefusesWhatOnlyAnApprovedPurchaseReaches()
+    {
+        using var run = ToMenu();
+        foreach (var m in new[] { "BuyRemoveAdsSuccess 3", "ActiveRemoveAds 1" })
+            Assert.StartsWith("error:", run.Do("call RemoveAds." + m));
+        Assert.Equal(("no", "no"), (RemoveAds.main.canRemoveAds, PlayerPrefs.GetString("blockRemoveAds", "no")));
+    }
+
+    [Fact]
     public void VideoButtonsRewardAFinishedVideoAndReportASkipOrAFailure()
     {
         using var run = ToMenu(r => Lives(4));
