@@ -30,6 +30,7 @@ public class MenuTests
     public static string T(string path) => GameObject.Find(path).GetComponent<Text>().text;
     static bool Open(string page) => GameObject.Find("Canvas/UIServer/" + page) != null;
     const string Popup = "Canvas/UIServer/LevelPopup/";
+    public const string Spun30 = "{\"acvLevel\":3,\"acvSpin\":30,\"acvDestroyedWeb\":0,\"acvDestroyedSpider\":0,\"acvPoint\":0,\"acvStar\":0,\"acvCreatedBook\":0,\"achievements\":[1,2,3,4,5,6,7,8,9,10,11,12,13],\"completes\":[2]}";
     const string Records = "{\"levels\":[{\"lv\":1,\"star\":3,\"highScore\":9000},{\"lv\":2,\"star\":2,\"highScore\":4500},{\"lv\":3,\"star\":1,\"highScore\":300}]}";
 
     [Fact]
@@ -181,8 +182,7 @@ public class MenuTests
     [Fact]
     public void AReachedAchievementPaysItsCoinsOnceAndReadsClaimed()
     {
-        using var run = ToMenu(r => PlayerPrefs.SetString("GameAchieve",
-            "{\"acvLevel\":3,\"acvSpin\":30,\"acvDestroyedWeb\":0,\"acvDestroyedSpider\":0,\"acvPoint\":0,\"acvStar\":0,\"acvCreatedBook\":0,\"achievements\":[1,2,3,4,5,6,7,8,9,10,11,12,13],\"completes\":[2]}"));
+        using var run = ToMenu(r => PlayerPrefs.SetString("GameAchieve", Spun30));
         run.Do("click Btn_Achievement");
         const string row = "Canvas/UIServer/Achievement/Rows/";
         Assert.Equal("3/", T(row + "1/Amount"));
@@ -227,6 +227,24 @@ public class MenuTests
         run.Do("click Btn_Home");
         Assert.True(run.Scene("Main"));
         Assert.Equal("Main", LoadingScene.CURRENT_SCENE);
+    }
+
+    [Fact]
+    public void TheTitleListsTheAchievementsAndItsQuitPopupEndsTheProgram()
+    {
+        using var run = new GameRun().Start();
+        Assert.True(run.Scene("Main"));
+        PlayerPrefs.SetString("GameAchieve", Spun30);
+        run.Start();
+        Assert.True(run.Scene("Main"));
+        run.Do("click Btn_Achievement");
+        Assert.Equal(13, GameObject.Find("Canvas/UIServer/Achievement/Rows").transform.childCount);
+        run.Do("click Canvas/UIServer/Achievement/Rows/2/achieve_btn");
+        Assert.Equal(280, FieldData.main.coin);
+        run.Do("key Escape");
+        run.Do("key Escape");
+        run.Do("click Btn_Yes");
+        Assert.True(Engine.QuitRequested);
     }
 
     [Fact]

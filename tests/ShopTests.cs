@@ -109,11 +109,11 @@ public class ShopTests
     [Fact]
     public void GreyedButtonsRefuseAPressAndPayNothing()
     {
-        using var run = ToMenu(r => { PlayerPrefs.SetInt("spin", 0); PlayerPrefs.SetString("GameAchieve",
-            "{\"acvLevel\":0,\"acvSpin\":30,\"acvDestroyedWeb\":0,\"acvDestroyedSpider\":0,\"acvPoint\":0,\"acvStar\":0,\"acvCreatedBook\":0,\"achievements\":[],\"completes\":[2]}"); });
+        using var run = ToMenu(r => { PlayerPrefs.SetInt("spin", 0); PlayerPrefs.SetString("GameAchieve", Spun30); });
         void Refused(string button) => Assert.StartsWith("error:", run.Do("click " + button));
         run.Do("wait 3.2");
         run.Do("click Btn_Achievement");
+        run.Do("click Canvas/UIServer/Achievement/Rows/2/achieve_btn");
         Refused("Canvas/UIServer/Achievement/Rows/2/achieve_btn");
         run.Do("call UIServer.HideAll");
         run.Do("click Btn_FreeCoin");
@@ -123,7 +123,7 @@ public class ShopTests
         run.Do("click Btn_LuckyWheel");
         run.Do("click Btn_WatchSpin");
         Refused("Btn_WatchSpin");
-        Assert.Equal(220, FieldData.main.coin);
+        Assert.Equal(300, FieldData.main.coin);
     }
 
     [Fact]

@@ -51,11 +51,11 @@ namespace Host
 
             var server = Child(canvas, "UIServer");
             var pages = new List<UIServer.Page>();
-            foreach (var p in new[] { "Achievement", "Leaderboard", "ShopPanel", "LuckyWheel", "DailyGift", "RewardLucky", "QuitPopup" })
-            {
-                Panel(server, p);
-                pages.Add(Page(p));
-            }
+            GameObject P(string name) { pages.Add(Page(name)); return Panel(server, name); }
+            Achievements(P("Achievement"));
+            foreach (var p in new[] { "Leaderboard", "ShopPanel", "LuckyWheel", "DailyGift", "RewardLucky" })
+                P(p);
+            QuitPopup(P("QuitPopup"));
             TitleSocial(canvas, server, pages);
             server.AddComponent<UIServer>().pages = pages.ToArray();
             Done();

@@ -99,10 +99,7 @@ namespace Host
             }
             foreach (var name in new[] { "WorldSelect", "MessageBox" })
                 Button(P(name), "Btn_Close", () => UIServer.main.HideAll());
-            var quit = P("QuitPopup");
-            Text(quit, "Text", "Do you want to quit?");
-            Button(quit, "Btn_Yes", () => UIServer.main.QuitApplication_OnClick());
-            Button(quit, "Btn_No", () => UIServer.main.HideAll());
+            QuitPopup(P("QuitPopup"));
             foreach (var name in new[] { "MagicBookPopup", "MagicComboPopup", "MagicBatPopup" })
                 Button(P(name), "Btn_Close", () => UIServer.main.HideCurrent());
 
@@ -169,6 +166,14 @@ namespace Host
                 Child(row, "Coin");
             }
             Button(page, "Btn_Close", () => UIServer.main.HideAll());
+        }
+
+        // The quit popup (title and map): Yes quits, No closes.
+        static void QuitPopup(GameObject quit)
+        {
+            Text(quit, "Text", "Do you want to quit?");
+            Button(quit, "Btn_Yes", () => UIServer.main.QuitApplication_OnClick());
+            Button(quit, "Btn_No", () => UIServer.main.HideAll());
         }
 
         // The map for `show`: each loaded level with its stars (locked levels marked), and where the map is.
