@@ -200,6 +200,29 @@ public class BoardTests
     }
 
     [Fact]
+    public void HomeFromThePauseOrQuitFromTheLosePageLeavesTheMapLive()
+    {
+        using var run = Level(3);
+        void LevelPopupOpens()
+        {
+            Assert.True(run.Scene("Menu"));
+            run.Do("wait 0.1");
+            run.Do("level 1");
+            Assert.True(Page("LevelPopup"));
+            run.Do("key Escape");
+        }
+        run.Do("click Btn_Setting");
+        run.Do("click Btn_Home");
+        LevelPopupOpens();
+        Enter(run, 3);
+        OutOfMoves(run);
+        run.Do("click VideoPopupMove/Btn_Close");
+        run.Do("click UseExtraMovePopup/Btn_Close");
+        run.Do("click LosePopup/Btn_Quit");
+        LevelPopupOpens();
+    }
+
+    [Fact]
     public void SevenTapsOnTheTopBlockFinishTheLevelOnce()
     {
         using var run = Level(1);

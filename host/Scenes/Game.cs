@@ -88,7 +88,7 @@ namespace Host
             }
             ui.notifyBooster = Notify(canvas, "NotifyBooster");
 
-            // The setting popup pauses the game; its Continue (or Escape) resumes, Home quits.
+            // The setting popup pauses the game; its Continue (or Escape) resumes, Home closes it and quits.
             var popup = Child(canvas, "Setting", false);
             popup.AddComponent<Animation>();
             var sgp = popup.AddComponent<SettingGamePlay>();
@@ -106,7 +106,7 @@ namespace Host
                 us.SetPause(sgp.gameObject.activeSelf);
             });
             Button(popup, "Btn_Continue", () => { sgp.SetActiveBtn(); us.Continue_OnClick(); });
-            Button(popup, "Btn_Home", () => AssistantSetting.main.OnClick_Home());
+            Button(popup, "Btn_Home", () => { sgp.SetActiveBtn(); AssistantSetting.main.OnClick_Home(); });
             setting.btnSound = Button(popup, "Btn_Sound", () => AssistantSetting.main.OnClick_Sound()).gameObject;
             setting.btnMusic = Button(popup, "Btn_Music", () => AssistantSetting.main.OnClick_Music()).gameObject;
 
@@ -180,7 +180,7 @@ namespace Host
             re.frogObject = Result<Text>(lu.enemyObject, "Frog");
             re.penguineObject = Result<Text>(lu.enemyObject, "Penguine");
             Button(lose, "Btn_Retry", () => us.RetryOnGame_OnClick());
-            Button(lose, "Btn_Quit", () => us.QuitOnGame_OnClick());
+            Button(lose, "Btn_Quit", () => { us.HideAll(); us.QuitOnGame_OnClick(); });
             Button(lose, "Btn_Close", () => us.Close_OnClickWinOrLose());
 
             var move = Page("UseExtraMovePopup");
