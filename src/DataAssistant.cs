@@ -291,6 +291,7 @@ public class DataAssistant : MonoBehaviour
     public void QuitGamePlay()
     {
         FieldData.main.SaveGameData();
+        ChangeMenuScene();
         LoadingScene.CURRENT_SCENE = "Menu";
 
         SceneManager.LoadScene("LoadingScene");

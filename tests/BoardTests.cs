@@ -200,7 +200,7 @@ public class BoardTests
     }
 
     [Fact]
-    public void HomeFromThePauseOrQuitFromTheLosePageLeavesTheMapLive()
+    public void HomeFromThePauseOrQuitFromTheLosePageLeavesTheMapLiveAndQuittable()
     {
         using var run = Level(3);
         void LevelPopupOpens()
@@ -220,6 +220,9 @@ public class BoardTests
         run.Do("click UseExtraMovePopup/Btn_Close");
         run.Do("click LosePopup/Btn_Quit");
         LevelPopupOpens();
+        run.Do("key Escape");
+        run.Do("click Btn_Yes");
+        Assert.True(Engine.QuitRequested);
     }
 
     [Fact]
