@@ -54,7 +54,7 @@ public class BoardTests
         run.Do("drag Slot_2x1 Slot_2x0");
     }
 
-    static void OutOfMoves(GameRun run)
+    public static void OutOfMoves(GameRun run)
     {
         SessionAssistant.main.movesCount = 1;
         ThreeInRow(run);

@@ -81,6 +81,30 @@ public class BoosterTests
     }
 
     [Fact]
+    public void InALevelThePopupsSellTheirRowsAndTooFewCoinsOpenTheCoinShop()
+    {
+        using var run = Play(3, false, new int[0]);
+        run.Do("click X_3");
+        run.Do("click MagicWandPopup/Wand_3/Shop_Btn");
+        Assert.Equal((110, 3), (FieldData.main.coin, FieldData.main.getBooster(3)));
+        run.Do("click X_3");
+        run.Do("drag " + Row(0, 0, 7));
+        Assert.Equal(2, FieldData.main.getBooster(3));
+
+        Settle(run);
+        OutOfMoves(run);
+        run.Do("click UseExtraMovePopup/X_5");
+        run.Do("click ExtraMovePopup/ExtraMove_5/Shop_Btn");
+        Assert.Equal((50, 5), (FieldData.main.coin, SessionAssistant.main.movesCount));
+        Assert.False(SessionAssistant.main.wait);
+
+        run.Do("click X_4");
+        run.Do("click MagicWizardPopup/Wizard_3/Shop_Btn");
+        Assert.Equal((50, -1), (FieldData.main.coin, FieldData.main.getBooster(4)));
+        Assert.True(GameObject.Find("Canvas/UIServer/ShopPanel/Tab_Coins").GetComponent<Toggle>().isOn);
+    }
+
+    [Fact]
     public void PickedBookComboAndBatAreOnTheBoardAndTheBirdsClearThreeCells()
     {
         using var run = Play(9, false, new[] { 1, 5, 6 }, 1, 1, 5, 1, 6, 2);

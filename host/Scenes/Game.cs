@@ -1,5 +1,5 @@
 // The board scene "Game": the camera, the piece prefabs ContainAssistant hands out, the board and
-// session objects, the HUD, the setting popup, the reward popup and UIServer with the game's pages.
+// session objects, the HUD, the setting popup, the reward popup, the shop and UIServer with the game's pages.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -135,6 +135,9 @@ namespace Host
             GamePages(server, pages, us, reward);
             GameBoosters(canvas, server, pages);
             GameOverlay(canvas);
+            // The map's shop, with a row on each booster, extra-move and hourglass popup.
+            Shop(canvas, server, pages, ("MagicWizardPopup", "Wizard_3"), ("MagicWandPopup", "Wand_3"), ("MagicFreeMovePopup", "FreeMove_3"),
+                ("MagicBroomPopup", "Broom_3"), ("ExtraMovePopup", "ExtraMove_5"), ("HourglassPopup", "Hourglass_1"));
             us.pages = pages.ToArray();
             Commands.Board = Board;
             Done();

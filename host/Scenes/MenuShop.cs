@@ -98,8 +98,27 @@ namespace Host
             iap.warningObject = Child(iap.gameObject, "Warning");
             Button(fc, "Btn_Close", () => UIServer.main.HideCurrent());
 
-            // The shop: UIControl on "Canvas", booster rows matched by position (and by name in the
-            // booster popups), coin packs through the store, the purchase popup.
+            Shop(canvas, server, pages, ("MagicBookPopup", "Book_3"), ("MagicComboPopup", "Combo_3"), ("MagicBatPopup", "Bat_3"), ("MoreLives", "Lives_5"));
+
+            // A life by video in the lives popup.
+            Video<LivesUnityAdsButton>(In("MoreLives"), "Btn_VideoLife", 3, "Watch video +1 life");
+
+            // Ad removal: the countdown (the remove-ads badge) and the three products.
+            var ads = timers.AddComponent<RemoveAds>();
+            ads.removeAds_btn = Text(canvas, "RemoveAdsTime").gameObject;
+            ads.removeAds_btn.AddComponent<RemoveAdsUI>();
+            var rp = P("RemoveAdsPopup");
+            var labels = new[] { "7 days", "30 days", "Forever" };
+            for (int i = 1; i <= 3; i++)
+                Button(Child(rp, "RemoveAds" + i), "x_" + i, null, labels[i - 1]).gameObject.AddComponent<RemoveAdsPurchaseButton>();
+            Button(rp, "Btn_Close", () => UIServer.main.HideAll());
+        }
+
+        // The shop: UIControl on "Canvas", booster rows matched by position (and by name in the popups
+        // given, each row by its page and ShopData id), coin packs through the store, the purchase popup.
+        static void Shop(GameObject canvas, GameObject server, List<UIServer.Page> pages, params (string page, string id)[] rows)
+        {
+            GameObject P(string name) { pages.Add(Page(name)); return Panel(server, name); }
             var shop = canvas.AddComponent<UIControl>();
             var sp = P("ShopPanel");
             var spu = sp.AddComponent<ShopPanelUtil>();
@@ -129,8 +148,7 @@ namespace Host
                 Button(pack, "Buy_Btn", null, "").gameObject.AddComponent<IAPPurchaseButton>();
             }
             Button(sp, "Btn_Close", () => UIServer.main.HideCurrent());
-            shop.shopObjects1 = new[] { ShopRow(In("MagicBookPopup"), "Book_3"), ShopRow(In("MagicComboPopup"), "Combo_3"),
-                ShopRow(In("MagicBatPopup"), "Bat_3"), ShopRow(In("MoreLives"), "Lives_5") };
+            shop.shopObjects1 = Array.ConvertAll(rows, r => ShopRow(server.transform.Find(r.page).gameObject, r.id));
             var bought = Child(canvas, "PurchasePopup", false);
             bought.AddComponent<Animation>();
             shop.showPurchase = bought.AddComponent<ShowPurchase>();
@@ -138,19 +156,6 @@ namespace Host
             Text(shop.showPurchase.item, "Text");
             Button(bought, "Btn_OK", () => shop.showPurchase.OnClick_OK());
             Text(P("LoadingIAP"), "Text", "Waiting for the store...");
-
-            // A life by video in the lives popup.
-            Video<LivesUnityAdsButton>(In("MoreLives"), "Btn_VideoLife", 3, "Watch video +1 life");
-
-            // Ad removal: the countdown (the remove-ads badge) and the three products.
-            var ads = timers.AddComponent<RemoveAds>();
-            ads.removeAds_btn = Text(canvas, "RemoveAdsTime").gameObject;
-            ads.removeAds_btn.AddComponent<RemoveAdsUI>();
-            var rp = P("RemoveAdsPopup");
-            var labels = new[] { "7 days", "30 days", "Forever" };
-            for (int i = 1; i <= 3; i++)
-                Button(Child(rp, "RemoveAds" + i), "x_" + i, null, labels[i - 1]).gameObject.AddComponent<RemoveAdsPurchaseButton>();
-            Button(rp, "Btn_Close", () => UIServer.main.HideAll());
         }
 
         // A shop row named by its ShopData id: amount, price button (buying the row's id) and bonus label.
