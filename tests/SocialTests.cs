@@ -131,6 +131,29 @@ public class SocialTests
     }
 
     [Fact]
+    public void RunsWithOtherFacebookUsersBuildOneLeaderboard()
+    {
+        using var run = Title();
+        run.Do("click Btn_FB");
+        foreach (var (id, name, high) in new[] { ("2001", "Ann", 9000), ("2002", "Bo", 3000) })
+        {
+            // A new run: the stand-ins start afresh, the save folder stays.
+            FB.Reset();
+            GameSparksServer.Reset();
+            (FB.LoginUserId, FB.LoginUserName) = (id, name);
+            PlayerPrefs.SetString("GameLevel", "{\"levels\":[{\"lv\":1,\"star\":3,\"highScore\":" + high + "}]}");
+            run.Start();
+            Assert.True(run.Until(() => GameSparksServer.CurrentPlayer?.FacebookId == id));
+        }
+        run.Do("click Btn_Leaderboard");
+        var rows = GameObject.Find("Canvas/UIServer").transform.Find("Leaderboard/Pane/Rows");
+        Assert.True(run.Until(() => rows.childCount == 3));
+        Assert.Equal(new[] { "Ann", "Me", "Bo" }, Enumerable.Range(0, 3).Select(i => rows.GetChild(i).name));
+        Assert.Equal(new[] { "1", "2", "3" }, Enumerable.Range(0, 3).Select(i => rows.GetChild(i).Find("Order/Text").GetComponent<Text>().text));
+        Assert.Equal("3", GameObject.Find("MyRank/Order").GetComponent<Text>().text);
+    }
+
+    [Fact]
     public void InviteSendsToThePickedFriendsOrTellsThatNoneIsPicked()
     {
         using var run = Menu();

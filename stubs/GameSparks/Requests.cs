@@ -143,7 +143,7 @@ namespace GameSparks.Api.Requests
             foreach (var code in leaderboards.Where(c => c == GameSparksServer.LeaderboardShortCode).Distinct())
             {
                 var ranking = GameSparksServer.Ranking();
-                int index = ranking.FindIndex(s => s.Player == player);
+                int index = ranking.FindIndex(s => s.Player.Id == player.Id);
                 if (index >= 0) body[code] = GameSparksServer.Row(ranking[index], index + 1);
             }
             return new GetLeaderboardEntriesResponse(body);
