@@ -4,8 +4,8 @@ using UnityEngine.EventSystems;
 
 /// <summary>
 /// The kit's hub behind CC_Sale, CC_FPS and CC_KeepObjects: store, video ads, analytics and the
-/// remote values. It lives on the kept object of the first scene. The remote cooldowns stay 0
-/// until a remote config fills them; their readers then keep their own defaults.
+/// remote values. It lives on the kept object of the first scene. No remote config is reachable, so
+/// the remote cooldowns answer at once with their readers' own defaults.
 /// </summary>
 public class CC_Interface : MonoBehaviour
 {
@@ -33,6 +33,8 @@ public class CC_Interface : MonoBehaviour
     void Awake()
     {
         Current = this;
+        timeToWatchFree = 1440;
+        timeToWatchSpin = 480;
     }
 
     #region store

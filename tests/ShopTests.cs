@@ -66,7 +66,6 @@ public class ShopTests
     public void AVideoSpinStartsTheWheelAndItsCooldownWhichADayChangeEnds()
     {
         using var run = ToMenu(r => { PlayerPrefs.SetInt("spin", 0); PlayerPrefs.SetString("canFreeLucky", "yes"); });
-        run.Do("wait 3.2");
         run.Do("click Btn_LuckyWheel");
         run.Do("click Btn_WatchSpin");
         Assert.True(GameObject.Find("Canvas/UIServer/LuckyWheel/Wheel").GetComponent<DiscScript>().isPlaying);
@@ -79,6 +78,26 @@ public class ShopTests
         run.Do("away 1440");
         Assert.Equal(1, FreeCoinLuckyUtils.main.spin);
         Assert.DoesNotContain(Engine.Log, l => l.Contains("LuckyWheelUtils"));
+    }
+
+    [Fact]
+    public void SavedCooldownsShowAtOnceAndAQuickPlayFromTheTitleKeepsThem()
+    {
+        using var run = ToMenu(r =>
+        {
+            PlayerPrefs.SetInt("spin", 0);
+            foreach (var k in new[] { "FreeLucky", "FreeIAP" })
+            {
+                PlayerPrefs.SetString("can" + k, "no");
+                PlayerPrefs.SetFloat(k + "TimeToAdd", 0);
+                PlayerPrefs.SetString("TimeSpent_" + k, UnbiasedTime.Instance.Now().ToString());
+            }
+        });
+        run.Do("click Btn_LuckyWheel");
+        Assert.StartsWith("07:59:", T("Canvas/UIServer/LuckyWheel/LuckyTime"));
+        run.Do("call UIServer.HideAll");
+        run.Do("click Btn_FreeCoin");
+        Assert.StartsWith("23:59:", T("Canvas/UIServer/FreeCoinPopup/Btn_FreeCoins/Time"));
     }
 
     [Fact]
