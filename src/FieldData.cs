@@ -250,9 +250,10 @@ public class FieldData : MonoBehaviour {
 	{
 		
 		// Lives stop at zero. The refill timer restarts from now either way.
+		live = LivesUtil.LifeCounter;
 		if(live > 0)
 		{
-			live = live-1;
+			LivesUtil.LifeCounter = --live;
 		}
 		PlayerPrefs.SetInt ("LifeCounter", live);
 		PlayerPrefs.SetInt ("RunningGameTimeToAdd", 0);

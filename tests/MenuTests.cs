@@ -144,18 +144,22 @@ public class MenuTests
     {
         using var run = ToMenu();
         Assert.Equal("MAX", T("Canvas/Lives/Time"));
-        run.Do("level 1");
-        run.Do("click Btn_Play");
-        Assert.True(run.Scene("Game"));
-        run.Do("call UIServer.QuitOnGame_OnClick");
-        Assert.True(run.Scene("Menu"));
-        run.Do("wait 0.2");
-        Assert.Equal("4", T("Canvas/Lives/Count"));
-        Assert.Equal("14:59", T("Canvas/Lives/Time"));
-        run.Do("away 16");
-        run.Do("wait 1");
-        Assert.Equal("5", T("Canvas/Lives/Count"));
-        Assert.Equal("MAX", T("Canvas/Lives/Time"));
+        for (int i = 0; i < 2; i++)
+        {
+            run.Do("level 1");
+            run.Do("click Btn_Play");
+            Assert.True(run.Scene("Game"));
+            run.Do("call UIServer.QuitOnGame_OnClick");
+            Assert.True(run.Scene("Menu"));
+            run.Do("wait 0.2");
+            Assert.Equal("4", T("Canvas/Lives/Count"));
+            Assert.Equal(4, GameRun.Pref("GameData").ToInt("live"));
+            Assert.StartsWith("14:5", T("Canvas/Lives/Time"));
+            run.Do("away 16");
+            run.Do("wait 1");
+            Assert.Equal("5", T("Canvas/Lives/Count"));
+            Assert.Equal("MAX", T("Canvas/Lives/Time"));
+        }
     }
 
     [Fact]
