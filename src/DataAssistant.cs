@@ -259,6 +259,7 @@ public class DataAssistant : MonoBehaviour
                 CombineBooster(FieldData.main.boosters.Find(b => b.id == booster.Key));
             }
         }
+        Initialize();
         ChangeGameplayScene();
         // Saves before the scene change so the booster used in CombineBooster is stored.
         FieldData.unable = false;

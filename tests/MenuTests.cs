@@ -118,6 +118,14 @@ public class MenuTests
         Assert.Equal(bats + 1, profile.bat.Count(b => b));
         var boosters = GameRun.Pref("GameData").ToArray<OnePF.JSON>("boosters");
         Assert.Equal("{\"id\":1,\"number\":1}", Assert.Single(boosters).serialized.Replace(" ", ""));
+
+        run.Do("call UIServer.QuitOnGame_OnClick");
+        Assert.True(run.Scene("Menu"));
+        run.Do("level 3");
+        run.Do("click Btn_Play");
+        Assert.True(run.Scene("Game"));
+        Assert.DoesNotContain(3, DataAssistant.main.levelProfile.powerup);
+        Assert.Equal(1, FieldData.main.getBooster(1));
     }
 
     /// <summary>The saved state right after the lives fell to n: the refill period starts now.</summary>
