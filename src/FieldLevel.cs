@@ -67,7 +67,6 @@ public class FieldLevel : MonoBehaviour {
             if (index >= 0 && levels[index].highScore < levelObj.highScore)
             {
                     levels[index] = levelObj;
-                    level = levelObj.lv;
             }
         }
         SaveLevel(); 

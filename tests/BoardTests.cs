@@ -133,6 +133,20 @@ public class BoardTests
         Assert.Equal(score, GameRun.Pref("GameLevel").ToArray<OnePF.JSON>("levels").Single().ToInt("highScore"));
     }
 
+    [Fact]
+    public void AnImprovedRecordKeepsTheLaterLevelsRecords()
+    {
+        using var run = MenuTests.ToMenu(r => PlayerPrefs.SetString("GameLevel", MenuTests.Records));
+        FieldData.main.tutorials.Clear();
+        Enter(run, 1);
+        SessionAssistant.main.score = 9500;
+        OutOfMovesWon(run);
+        run.Do("click WinPopup/Btn_Next");
+        Assert.True(run.Scene("Menu"));
+        Assert.True(run.Until(() => Page("Canvas/UIServer/LevelPopup"), 2));
+        Assert.Equal("Highscore: 4500", Text("Canvas/UIServer/LevelPopup/Score"));
+    }
+
     static void OutOfMovesWon(GameRun run)
     {
         SessionAssistant.main.movesCount = 1;

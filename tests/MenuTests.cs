@@ -30,7 +30,7 @@ public class MenuTests
     public static string T(string path) => GameObject.Find(path).GetComponent<Text>().text;
     static bool Open(string page) => GameObject.Find("Canvas/UIServer/" + page) != null;
     const string Popup = "Canvas/UIServer/LevelPopup/";
-    const string Records = "{\"levels\":[{\"lv\":1,\"star\":3,\"highScore\":9000},{\"lv\":2,\"star\":2,\"highScore\":4500},{\"lv\":3,\"star\":1,\"highScore\":300}]}";
+    public const string Records = "{\"levels\":[{\"lv\":1,\"star\":3,\"highScore\":9000},{\"lv\":2,\"star\":2,\"highScore\":4500},{\"lv\":3,\"star\":1,\"highScore\":300}]}";
 
     [Fact]
     public void MapShowsSavedStarsAndNextOpensTheFollowingLevel()
