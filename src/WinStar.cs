@@ -47,7 +47,7 @@ public class WinStar : MonoBehaviour {
     {
         StartCoroutine(SetStar());
         // The high score is read as the popup opens, while the stars are still waiting to animate.
-        var heightScore = FieldLevel.main.getHeightScore();
+        var heightScore = FieldLevel.main.levels.Find(l => l.lv == DataAssistant.main.levelProfile.level);
         GameObject star = transform.Find("Type_").gameObject;
         star.GetComponent<Text>().text = "Score: " + SessionAssistant.main.score.ToString() + "/" + DataAssistant.main.levelProfile.firstStarScore;
         star = transform.Find("Point_").gameObject;

@@ -134,13 +134,14 @@ public class BoardTests
     }
 
     [Fact]
-    public void AnImprovedRecordKeepsTheLaterLevelsRecords()
+    public void AnImprovedRecordShowsOnTheWinPageAndKeepsTheLaterLevelsRecords()
     {
         using var run = MenuTests.ToMenu(r => PlayerPrefs.SetString("GameLevel", MenuTests.Records));
         FieldData.main.tutorials.Clear();
         Enter(run, 1);
         SessionAssistant.main.score = 9500;
         OutOfMovesWon(run);
+        Assert.Equal("HighScore: " + SessionAssistant.main.score, Text("Canvas/UIServer/WinPopup/Point_"));
         run.Do("click WinPopup/Btn_Next");
         Assert.True(run.Scene("Menu"));
         Assert.True(run.Until(() => Page("Canvas/UIServer/LevelPopup"), 2));
