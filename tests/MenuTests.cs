@@ -31,7 +31,7 @@ public class MenuTests
     static bool Open(string page) => GameObject.Find("Canvas/UIServer/" + page) != null;
     const string Popup = "Canvas/UIServer/LevelPopup/";
     public const string Spun30 = "{\"acvLevel\":3,\"acvSpin\":30,\"acvDestroyedWeb\":0,\"acvDestroyedSpider\":0,\"acvPoint\":0,\"acvStar\":0,\"acvCreatedBook\":0,\"achievements\":[1,2,3,4,5,6,7,8,9,10,11,12,13],\"completes\":[2]}";
-    const string Records = "{\"levels\":[{\"lv\":1,\"star\":3,\"highScore\":9000},{\"lv\":2,\"star\":2,\"highScore\":4500},{\"lv\":3,\"star\":1,\"highScore\":300}]}";
+    public const string Records = "{\"levels\":[{\"lv\":1,\"star\":3,\"highScore\":9000},{\"lv\":2,\"star\":2,\"highScore\":4500},{\"lv\":3,\"star\":1,\"highScore\":300}]}";
 
     [Fact]
     public void MapShowsSavedStarsAndNextOpensTheFollowingLevel()
@@ -119,6 +119,14 @@ public class MenuTests
         Assert.Equal(bats + 1, profile.bat.Count(b => b));
         var boosters = GameRun.Pref("GameData").ToArray<OnePF.JSON>("boosters");
         Assert.Equal("{\"id\":1,\"number\":1}", Assert.Single(boosters).serialized.Replace(" ", ""));
+
+        run.Do("call UIServer.QuitOnGame_OnClick");
+        Assert.True(run.Scene("Menu"));
+        run.Do("level 3");
+        run.Do("click Btn_Play");
+        Assert.True(run.Scene("Game"));
+        Assert.DoesNotContain(3, DataAssistant.main.levelProfile.powerup);
+        Assert.Equal(1, FieldData.main.getBooster(1));
     }
 
     /// <summary>The saved state right after the lives fell to n: the refill period starts now.</summary>
@@ -145,18 +153,22 @@ public class MenuTests
     {
         using var run = ToMenu();
         Assert.Equal("MAX", T("Canvas/Lives/Time"));
-        run.Do("level 1");
-        run.Do("click Btn_Play");
-        Assert.True(run.Scene("Game"));
-        run.Do("call UIServer.QuitOnGame_OnClick");
-        Assert.True(run.Scene("Menu"));
-        run.Do("wait 0.2");
-        Assert.Equal("4", T("Canvas/Lives/Count"));
-        Assert.Equal("14:59", T("Canvas/Lives/Time"));
-        run.Do("away 16");
-        run.Do("wait 1");
-        Assert.Equal("5", T("Canvas/Lives/Count"));
-        Assert.Equal("MAX", T("Canvas/Lives/Time"));
+        for (int i = 0; i < 2; i++)
+        {
+            run.Do("level 1");
+            run.Do("click Btn_Play");
+            Assert.True(run.Scene("Game"));
+            run.Do("call UIServer.QuitOnGame_OnClick");
+            Assert.True(run.Scene("Menu"));
+            run.Do("wait 0.2");
+            Assert.Equal("4", T("Canvas/Lives/Count"));
+            Assert.Equal(4, GameRun.Pref("GameData").ToInt("live"));
+            Assert.StartsWith("14:5", T("Canvas/Lives/Time"));
+            run.Do("away 16");
+            run.Do("wait 1");
+            Assert.Equal("5", T("Canvas/Lives/Count"));
+            Assert.Equal("MAX", T("Canvas/Lives/Time"));
+        }
     }
 
     [Fact]
