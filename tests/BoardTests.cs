@@ -180,6 +180,17 @@ public class BoardTests
     }
 
     [Fact]
+    public void OutOfTimeThePageShowsTheHourglassStock()
+    {
+        using var run = Level(2);
+        FieldData.main.AddBooster(new BoosterObj(ConstantObj.Hourglass, 2));
+        FieldData.main.AddBooster(new BoosterObj(ConstantObj.ExtraMove, 5));
+        typeof(SessionAssistant).GetField("timeLeft", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(SessionAssistant.main, 1f);
+        Assert.True(run.Until(() => Page("UseExtraTimePopup"), 3));
+        Assert.Equal("2", Text("UseExtraTimePopup/Stock"));
+    }
+
+    [Fact]
     public void TheSettingPopupPausesTheClockAndHomeQuitsWithALife()
     {
         using var run = Level(2);
