@@ -190,6 +190,7 @@ public class UIServer : MonoBehaviour
 					case "HelpPopup2":
 					case "HelpPopup3":
 					case "HelpPopup4":
+					case "HelpPopup5":
 					case "WorldSelect":
 					case "Friends":
 					case "FBFailedPopup":
@@ -256,6 +257,7 @@ public class UIServer : MonoBehaviour
                     case "HelpPopup2":
                     case "HelpPopup3":
                     case "HelpPopup4":
+                    case "HelpPopup5":
 						HideAll();
                         break;
                     default:

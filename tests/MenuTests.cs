@@ -218,6 +218,10 @@ public class MenuTests
         Assert.True(Open("HelpPopup0") && !Open("HelpPopup5"));
         run.Do("key Escape");
         Assert.False(Open("HelpPopup0"));
+        run.Do("click Btn_Help");
+        run.Do("click HelpPopup0/Btn_Back");
+        run.Do("key Escape");
+        Assert.False(Open("HelpPopup5"));
         run.Do("click Btn_World");
         Assert.True(Open("WorldSelect"));
         run.Do("click Btn_Inbox");
