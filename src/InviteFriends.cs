@@ -20,9 +20,8 @@ public class InviteFriends : MonoBehaviour
     [HideInInspector]
     public List<string> originalList = new List<string> ();
 
-    void OnEnable ()
+    void Start ()
     {
-        // Runs on every enable, so rows and ids are added again each time the panel is shown.
         OnGetListFriends();
 	}
 

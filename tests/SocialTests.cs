@@ -153,6 +153,20 @@ public class SocialTests
     }
 
     [Fact]
+    public void AReopenedFriendsPageListsAndInvitesEachFriendOnce()
+    {
+        using var run = Menu();
+        run.Do("click Btn_Invite");
+        var list = GameObject.Find("Canvas/UIServer").transform.Find("Friends/List");
+        Assert.True(run.Until(() => Open("Friends") && list.childCount == 3));
+        run.Do("key Escape");
+        run.Do("click Btn_Invite");
+        run.Do("click Btn_Send");
+        Assert.Equal(3, list.childCount);
+        Assert.Equal(new[] { "1001", "1002", "1003" }, Assert.Single(FB.Requests).To);
+    }
+
+    [Fact]
     public void ShareBeforeLoginLogsInFirstThenSharesOnce()
     {
         using var run = Menu();
