@@ -153,7 +153,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void AReopenedFriendsPageListsAndInvitesEachFriendOnce()
+    public void AReopenedFriendsPageListsAndInvitesEachFriendOnceAndSelectAllSetsEveryRow()
     {
         using var run = Menu();
         run.Do("click Btn_Invite");
@@ -164,6 +164,11 @@ public class SocialTests
         run.Do("click Btn_Send");
         Assert.Equal(3, list.childCount);
         Assert.Equal(new[] { "1001", "1002", "1003" }, Assert.Single(FB.Requests).To);
+        foreach (var on in new[] { false, true })
+        {
+            run.Do("click SelectAll");
+            Assert.All(list.GetComponentsInChildren<Toggle>(), t => Assert.Equal(on, t.isOn));
+        }
     }
 
     [Fact]

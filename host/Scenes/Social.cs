@@ -67,6 +67,7 @@ namespace Host
             invite.prefFriends = FriendRow();
             var all = Child(friends, "SelectAll").AddComponent<Toggle>();
             all.onValueChanged.AddListener(on => invite.OnClick_SelectAll(all.gameObject));
+            all.gameObject.AddComponent<Button>().onClick.AddListener(() => all.isOn = !all.isOn);
             Button(friends, "Btn_Send", () => invite.OnClick_Sent(), "Send");
 
             var login = Panel(server, "FBPopup");
