@@ -72,7 +72,7 @@ public class UIServer : MonoBehaviour
 	public void HideLoadingIAP()
 	{
 		dPanels["LoadingIAP"].SetActive(false);
-		currentPage = "ShopPanel";
+		currentPage = previousPage;
 		previousPage = string.Empty;
 		AudioAssistant.Shot("close_popup");
 	}

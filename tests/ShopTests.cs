@@ -193,6 +193,16 @@ public class ShopTests
     }
 
     [Fact]
+    public void AfterARefusedAdRemovalTheShopOpens()
+    {
+        using var run = ToMenu();
+        run.Do("click Btn_RemoveAds");
+        run.Do("click x_1");
+        run.Do("click Btn_CoinShop");
+        Assert.True(Open("UIServer/ShopPanel/Coins"));
+    }
+
+    [Fact]
     public void VideoButtonsRewardAFinishedVideoAndReportASkipOrAFailure()
     {
         using var run = ToMenu(r => Lives(4));
