@@ -81,7 +81,7 @@ public class FieldAssistant : MonoBehaviour
 			}
 		}
 
-		// Bottom-up, so each random colour can avoid the two chips below and the two to the left.
+		// The pieces the level sets first, so that the random colours can avoid lines with them.
 		for (int y = 0; y < field.height; y++)
 		{
 			for (int x = 0; x < field.width; x++)
@@ -99,8 +99,8 @@ public class FieldAssistant : MonoBehaviour
 					NewBomb(s, (Powerup)profile.powerup[i], profile.chip[i], position);
 				else if (profile.fixedBottle[i] || bottle[x, y])
 					NewPiece("Bottle", s, position);
-				else
-					NewSimpleChip(s, position, profile.chip[i] > 0 ? profile.chip[i] : FreeColour(x, y));
+				else if (profile.chip[i] > 0)
+					NewSimpleChip(s, position, profile.chip[i]);
 				if (profile.web[i] > 0)
 					NewWeb(s, profile.web[i]);
 				if (profile.Ices[i] > 0)
@@ -109,6 +109,10 @@ public class FieldAssistant : MonoBehaviour
 					NewBat(s);
 			}
 		}
+		// Then the random colours, each kept out of a line with the chips and bombs already set.
+		foreach (Slot s in slots.Values)
+			if (!s.GetChip() && !s.block)
+				NewSimpleChip(s, s.transform.position, FreeColour(s.x, s.y));
 		SlotGravity.Reshading();
 	}
 
@@ -162,9 +166,9 @@ public class FieldAssistant : MonoBehaviour
 		List<int> colours = new List<int>();
 		for (int c = 0; c < field.chipCount; c++)
 		{
-			if (IdAt(x - 1, y) == c && IdAt(x - 2, y) == c)
+			if (IdAt(x - 1, y) == c && (IdAt(x - 2, y) == c || IdAt(x + 1, y) == c) || IdAt(x + 1, y) == c && IdAt(x + 2, y) == c)
 				continue;
-			if (IdAt(x, y - 1) == c && IdAt(x, y - 2) == c)
+			if (IdAt(x, y - 1) == c && (IdAt(x, y - 2) == c || IdAt(x, y + 1) == c) || IdAt(x, y + 1) == c && IdAt(x, y + 2) == c)
 				continue;
 			colours.Add(c);
 		}

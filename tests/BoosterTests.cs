@@ -107,6 +107,23 @@ public class BoosterTests
     }
 
     [Fact]
+    public void TheComboPairIsInNoLineAtTheStart()
+    {
+        for (int seed = 1; seed <= 10; seed++)
+        {
+            using var run = new GameRun().Start();
+            Assert.True(run.Scene("Main") && run.Until(() => DataAssistant.main.isLoadDataDone));
+            FieldData.main.tutorials.Clear();
+            FieldData.main.AddBooster(new BoosterObj(5, 1));
+            DataAssistant.main.boosters[5] = true;
+            Enter(run, 1, seed);
+            // Level 1 has no bomb of its own: the Combo's fire bomb, and its crystal bomb on the right.
+            int i = System.Array.IndexOf(DataAssistant.main.levelProfile.powerup, 1);
+            Assert.True(At(i % 9, 8 - i / 9).chipType == "FireBomb" && At(i % 9 + 1, 8 - i / 9).chipType == "CrystalBomb", "seed " + seed);
+        }
+    }
+
+    [Fact]
     public void WandTutorialRunsItsStepsThenLeavesTheListOnceTheWandIsUsed()
     {
         using var run = Play(9, true, new int[0], 3, 1);
