@@ -176,6 +176,25 @@ public class SocialTests
     }
 
     [Fact]
+    public void AReopenedFriendsPageListsAndInvitesEachFriendOnceAndSelectAllSetsEveryRow()
+    {
+        using var run = Menu();
+        run.Do("click Btn_Invite");
+        var list = GameObject.Find("Canvas/UIServer").transform.Find("Friends/List");
+        Assert.True(run.Until(() => Open("Friends") && list.childCount == 3));
+        run.Do("key Escape");
+        run.Do("click Btn_Invite");
+        run.Do("click Btn_Send");
+        Assert.Equal(3, list.childCount);
+        Assert.Equal(new[] { "1001", "1002", "1003" }, Assert.Single(FB.Requests).To);
+        foreach (var on in new[] { false, true })
+        {
+            run.Do("click SelectAll");
+            Assert.All(list.GetComponentsInChildren<Toggle>(), t => Assert.Equal(on, t.isOn));
+        }
+    }
+
+    [Fact]
     public void ShareBeforeLoginLogsInFirstThenSharesOnce()
     {
         using var run = Menu();
