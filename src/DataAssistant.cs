@@ -250,6 +250,8 @@ public class DataAssistant : MonoBehaviour
 
     public void LoadLevel()
     {
+        // A copy of the level, so the boosters placed below stay with this start.
+        levelProfile = (LevelProfile)(OnePF.JSON)levelProfile;
         // Uses the booster whose flag is set; Find returns null when the player's stock has no
         // entry with that id.
         foreach (KeyValuePair<int, bool> booster in boosters)

@@ -172,7 +172,7 @@ public class FieldAssistant : MonoBehaviour
 				continue;
 			colours.Add(c);
 		}
-		return colours[Random.Range(0, colours.Count)];
+		return colours.Count > 0 ? colours[Random.Range(0, colours.Count)] : Random.Range(0, field.chipCount);
 	}
 
 	int IdAt(int x, int y)

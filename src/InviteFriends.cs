@@ -85,8 +85,7 @@ public class InviteFriends : MonoBehaviour
 
     }
     /// <summary>
-    /// Sets every row toggle to match the master toggle; the rows' own handlers then update
-    /// selectList.
+    /// Sets every row toggle to match the master toggle, and selectList with them.
     /// </summary>
     public void OnClick_SelectAll ( GameObject go )
     {
@@ -94,11 +93,13 @@ public class InviteFriends : MonoBehaviour
             for (int i = 0; i < parent.childCount; i++) {
                 parent.GetChild (i).GetComponent<Toggle> ().isOn = true;
             }
+            selectList = new List<string> (originalList);
         }
         else {
             for (int i = 0; i < parent.childCount; i++) {
                 parent.GetChild (i).GetComponent<Toggle> ().isOn = false;
             }
+            selectList.Clear ();
         }
     }
 

@@ -107,11 +107,11 @@ public class MenuTests
         foreach (var n in new[] { "N_1", "N_5", "N_6" }) run.Do("click " + n);
         Assert.True(DataAssistant.main.boosters.Values.All(v => v) && Open("LevelPopup/Slot1/N_1/Tick"));
 
-        var profile = DataAssistant.main.LevelProfileMaps[1];
-        int powerups = profile.powerup.Count(p => p != 0), bats = profile.bat.Count(b => b);
+        var loaded = DataAssistant.main.LevelProfileMaps[1];
+        int powerups = loaded.powerup.Count(p => p != 0), bats = loaded.bat.Count(b => b);
         run.Do("click Btn_Play");
         Assert.True(run.Scene("Game"));
-        Assert.Same(profile, DataAssistant.main.levelProfile);
+        var profile = DataAssistant.main.levelProfile;
         Assert.Equal(powerups + 3, profile.powerup.Count(p => p != 0));
         Assert.Contains(3, profile.powerup);
         int fire = Array.IndexOf(profile.powerup, 1);
@@ -122,10 +122,11 @@ public class MenuTests
 
         run.Do("call UIServer.QuitOnGame_OnClick");
         Assert.True(run.Scene("Menu"));
-        run.Do("level 3");
+        run.Do("level 2");
         run.Do("click Btn_Play");
         Assert.True(run.Scene("Game"));
         Assert.DoesNotContain(3, DataAssistant.main.levelProfile.powerup);
+        Assert.Equal(powerups, DataAssistant.main.levelProfile.powerup.Count(p => p != 0));
         Assert.Equal(1, FieldData.main.getBooster(1));
     }
 

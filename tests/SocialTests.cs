@@ -187,11 +187,15 @@ public class SocialTests
         run.Do("click Btn_Send");
         Assert.Equal(3, list.childCount);
         Assert.Equal(new[] { "1001", "1002", "1003" }, Assert.Single(FB.Requests).To);
-        foreach (var on in new[] { false, true })
-        {
-            run.Do("click SelectAll");
-            Assert.All(list.GetComponentsInChildren<Toggle>(), t => Assert.Equal(on, t.isOn));
-        }
+        run.Do("click SelectAll");
+        Assert.All(list.GetComponentsInChildren<Toggle>(), t => Assert.False(t.isOn));
+        run.Do("click 1002");
+        run.Do("click Btn_Send");
+        run.Do("click SelectAll");
+        Assert.All(list.GetComponentsInChildren<Toggle>(), t => Assert.True(t.isOn));
+        run.Do("click Btn_Send");
+        Assert.Equal(new[] { "1002" }, FB.Requests[1].To);
+        Assert.Equal(new[] { "1001", "1002", "1003" }, FB.Requests[2].To);
     }
 
     [Fact]
