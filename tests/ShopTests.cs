@@ -130,7 +130,6 @@ public class ShopTests
     {
         using var run = ToMenu(r => { PlayerPrefs.SetInt("spin", 0); PlayerPrefs.SetString("GameAchieve", Spun30); });
         void Refused(string button) => Assert.StartsWith("error:", run.Do("click " + button));
-        run.Do("wait 3.2");
         run.Do("click Btn_Achievement");
         run.Do("click Canvas/UIServer/Achievement/Rows/2/achieve_btn");
         Refused("Canvas/UIServer/Achievement/Rows/2/achieve_btn");
