@@ -153,13 +153,20 @@ public class SocialTests
         Assert.Equal("3", GameObject.Find("MyRank/Order").GetComponent<Text>().text);
     }
 
+    // Opens the Friends page and waits for its three rows.
+    static Transform InviteList(GameRun run)
+    {
+        run.Do("click Btn_Invite");
+        var list = GameObject.Find("Canvas/UIServer").transform.Find("Friends/List");
+        Assert.True(run.Until(() => Open("Friends") && list.childCount == 3));
+        return list;
+    }
+
     [Fact]
     public void InviteSendsToThePickedFriendsOrTellsThatNoneIsPicked()
     {
         using var run = Menu();
-        run.Do("click Btn_Invite");
-        var list = GameObject.Find("Canvas/UIServer").transform.Find("Friends/List");
-        Assert.True(run.Until(() => Open("Friends") && list.childCount == 3));
+        var list = InviteList(run);
         Assert.All(Enumerable.Range(0, 3), i => Assert.True(list.GetChild(i).GetComponent<Toggle>().isOn));
 
         run.Do("click 1002");
@@ -179,11 +186,9 @@ public class SocialTests
     public void AReopenedFriendsPageListsAndInvitesEachFriendOnceAndSelectAllSetsEveryRow()
     {
         using var run = Menu();
-        run.Do("click Btn_Invite");
-        var list = GameObject.Find("Canvas/UIServer").transform.Find("Friends/List");
-        Assert.True(run.Until(() => Open("Friends") && list.childCount == 3));
+        var list = InviteList(run);
         run.Do("key Escape");
-        run.Do("click Btn_Invite");
+        InviteList(run);
         run.Do("click Btn_Send");
         Assert.Equal(3, list.childCount);
         Assert.Equal(new[] { "1001", "1002", "1003" }, Assert.Single(FB.Requests).To);
