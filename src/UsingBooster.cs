@@ -600,13 +600,16 @@ public class UsingBooster : MonoBehaviour {
     }
 
     /// <summary>
-    /// Restores every selected cell to white before forgetting it.
+    /// Stops a wand clearing still under way, and restores every selected cell it has not cleared
+    /// to white before forgetting it.
     /// </summary>
     void ClearObjectSeleced()
     {
+        StopAllCoroutines();
         for (int i = 0; i < objectNames.Count; i++)
         {
-            objectSelected[objectNames[i]].GetComponent<SpriteRenderer>().color = Color.white;
+            if (objectSelected.ContainsKey(objectNames[i]))
+                objectSelected[objectNames[i]].GetComponent<SpriteRenderer>().color = Color.white;
         }
 
         objectSelected.Clear();

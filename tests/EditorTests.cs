@@ -195,6 +195,22 @@ public class EditorTests
     }
 
     [Fact]
+    public void DeveloperWandTakesAPressWhileItClears()
+    {
+        Host.Scenes.DeveloperOverlay = true;
+        try
+        {
+            using var run = new GameRun().Start();
+            PlayLevelOne(run);
+            Do(run, "gui Initialize", "gui \"Edit Booster\"", "gui \"Magic Wand\"",
+                "drag " + string.Join(" ", Enumerable.Range(0, 8).Select(x => "Slot_" + x + "x0")), "tap Slot_0x5");
+            Assert.DoesNotContain(Engine.Log, l => l.Contains("KeyNotFoundException"));
+            Assert.Equal(Color.red, GameObject.Find("Slot_0x5").GetComponent<SpriteRenderer>().color);
+        }
+        finally { Host.Scenes.DeveloperOverlay = false; }
+    }
+
+    [Fact]
     public void FrameTimeOverlayShowsTheFrameTimeAndRate()
     {
         using var run = new GameRun().Start();
