@@ -20,8 +20,8 @@ public class BookBookMixEffect : BombMixEffect {
     IEnumerator MixEffect() {
         yield return 0;
         Chip chip = GetChip();
-        chip.parentSlot.slot.gravity = true; sideSlot.gravity = true;
         while (chip.parentSlot == null) yield return 0;
+        chip.parentSlot.slot.gravity = true; sideSlot.gravity = true;
         transform.position = chip.parentSlot.transform.position;
 
         while (!SessionAssistant.main.CanIWait()) yield return 0;

@@ -91,6 +91,19 @@ public class SpecialsTests
     }
 
     [Fact]
+    public void ABookBookMixWaitsForItsCellAndThenRuns()
+    {
+        using var run = Level(1);
+        var cell = FieldAssistant.main.GetSlot(4, 4);
+        var mix = ContainAssistant.main.GetItem<BombMixEffect>("BookBookMixEffect", cell.transform.position);
+        mix.sideSlot = FieldAssistant.main.GetSlot(4, 5);
+        run.Do("wait 0.1");
+        At(4, 4).ParentRemove();
+        cell.SetChip(mix.GetChip());
+        Assert.True(run.Until(() => GameObject.Find("BookBook(Clone)") != null, 3));
+    }
+
+    [Fact]
     public void AnEnemyLosesAnAgePerHitTwoSecondsApartAndDiesForAThousand()
     {
         using var run = Level(5);
