@@ -25,6 +25,10 @@ public class Frog : Enemy
     /// </summary>
     public override void Active()
     {
+        if (!chip.parentSlot)
+        {
+            return;
+        }
         Slot slot = chip.parentSlot.slot;
         Side side = Side.Null;
         Chip nearChip = slot.GetBoosterNear(out side);
@@ -38,10 +42,6 @@ public class Frog : Enemy
         {
             Enemy.Number++;
 
-            if (!chip.parentSlot)
-            {
-                return;
-            }
             Chip powerup = SessionAssistant.main.FindNearestPowerup(chip.parentSlot.slot, out side);
 
             if (powerup)
@@ -223,7 +223,7 @@ public class Frog : Enemy
         int rnd = 1;
         int number = UnityEngine.Random.Range(0, 100);
 
-        if (number > 25)
+        if (number > 75)
         {
             rnd = 1;
         }
@@ -231,7 +231,7 @@ public class Frog : Enemy
         {
             rnd = 3;
         }
-        else if (number > 75)
+        else if (number > 25)
         {
             rnd = 4;
         }

@@ -51,7 +51,7 @@ public class Spider : Enemy
 
         yield return new WaitForSeconds(0.3f);
         matching = true;
-        Slot slot = chip.parentSlot.slot;
+        Slot slot = chip.parentSlot ? chip.parentSlot.slot : null;
 
         if (slot == null)
         {
@@ -61,7 +61,7 @@ public class Spider : Enemy
         int rnd = 1;
         int number = UnityEngine.Random.Range(0, 100);
 
-        if (number > 25)
+        if (number > 75)
         {
             rnd = 1;
         }
@@ -69,7 +69,7 @@ public class Spider : Enemy
         {
             rnd = 3;
         }
-        else if (number > 75)
+        else if (number > 25)
         {
             rnd = 4;
         }

@@ -152,6 +152,31 @@ public class SpecialsTests
         Assert.Equal(age + 1, frog.age);
     }
 
+    [Theory]
+    [InlineData(5)]
+    [InlineData(6)]
+    public void AnEnemyHopsAnyOfTheFourWaysAndOneOffItsCellSitsOut(int level)
+    {
+        using var run = Level(level, 2);
+        var enemies = Object.FindObjectsOfType<Enemy>();
+        bool across = false;
+        for (int i = 0; i < 12 && !across; i++)
+        {
+            var from = enemies[0].chip.parentSlot.slot;
+            Paint();
+            // A spider moves on every third turn.
+            for (int turn = 0; turn < 3; turn++) { Enemy.Number = 0; enemies[0].EnemyActive(); }
+            run.Do("wait 1");
+            across = from.y > 0 && enemies[0].chip.parentSlot.slot.x != from.x;
+        }
+        Assert.True(across);
+
+        enemies[1].chip.ParentRemove();
+        for (int turn = 0; turn < 3; turn++) { Enemy.Number = 0; enemies[1].EnemyActive(); }
+        run.Do("wait 1");
+        Assert.DoesNotContain(Engine.Log, l => l.Contains("NullReferenceException"));
+    }
+
     [Fact]
     public void ABottleAtTheBottomOrOverPassThroughCellsIsCollected()
     {
