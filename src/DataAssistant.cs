@@ -201,7 +201,12 @@ public class DataAssistant : MonoBehaviour
             }
         }
         // Places a pair on two side-by-side cells in the same row: powerup 1 on the left and 2 on
-        // the right.
+        // the right. When no draw fitted and the last one is in the last column, the pair starts
+        // one cell to the left.
+        if ((ran + 1) % levelProfile.width == 0)
+        {
+            ran--;
+        }
         levelProfile.powerup[ran] = 1;
         levelProfile.powerup[ran + 1] = 2;
     }

@@ -148,6 +148,27 @@ public class BoosterTests
     }
 
     [Fact]
+    public void OnACrowdedBoardTheComboPairStillSitsInOneRow()
+    {
+        using var run = new GameRun().Start();
+        Assert.True(run.Scene("Main") && run.Until(() => DataAssistant.main.isLoadDataDone));
+        FieldData.main.AddBooster(new BoosterObj(5, 30));
+        // A block on every cell: no draw fits, and the pair goes where the last one fell.
+        var crowded = (LevelProfile)(OnePF.JSON)DataAssistant.main.LevelProfileMaps[0];
+        System.Array.Fill(crowded.block, 1);
+        for (int seed = 1; seed <= 30; seed++)
+        {
+            UnityEngine.Random.InitState(seed);
+            DataAssistant.main.levelProfile = crowded;
+            DataAssistant.main.boosters[5] = true;
+            DataAssistant.main.LoadLevel();
+            var powerup = DataAssistant.main.levelProfile.powerup;
+            int i = System.Array.IndexOf(powerup, 1);
+            Assert.True(i >= 0 && (i + 1) % 9 != 0 && powerup[i + 1] == 2, "seed " + seed);
+        }
+    }
+
+    [Fact]
     public void WandTutorialRunsItsStepsThenLeavesTheListOnceTheWandIsUsed()
     {
         using var run = Play(9, true, new int[0], 3, 1);
