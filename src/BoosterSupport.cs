@@ -590,6 +590,8 @@ public class BoosterSupport : MonoBehaviour {
 		var x = slot.x;
 		var y = slot.y;
 		
+		FieldAssistant.main.BlockCrush( x, y, false );
+		
 		if( slot.GetChip() != null )
 		{
 			FieldAssistant.main.IceCrush( x, y );
@@ -597,7 +599,6 @@ public class BoosterSupport : MonoBehaviour {
 				FieldAssistant.main.EnemyCrush(x, y, true);
 			else
 				FieldAssistant.main.EnemyCrush(x, y, false);
-			FieldAssistant.main.BlockCrush( x, y, false );
 			slot.GetChip().DestroyChip();
 		}
 		

@@ -81,6 +81,19 @@ public class BoosterTests
     }
 
     [Fact]
+    public void WandChainOverEmptyBlockCellsBreaksTheirBlocks()
+    {
+        using var run = Play(9, false, new int[0], 3, 1);
+        // Row 6 of level 9 has a one-level block at x 3 and 5.
+        run.Do("click X_3");
+        run.Do("drag " + Row(6, 0, 7));
+        run.Do("wait 0.9");
+        Assert.Equal(-1, FieldData.main.getBooster(3));
+        Assert.Null(FieldAssistant.main.GetSlot(3, 6).GetBlockByItem());
+        Assert.Null(FieldAssistant.main.GetSlot(5, 6).GetBlockByItem());
+    }
+
+    [Fact]
     public void InALevelThePopupsSellTheirRowsAndTooFewCoinsOpenTheCoinShop()
     {
         using var run = Play(3, false, new int[0]);
