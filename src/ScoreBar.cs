@@ -16,6 +16,8 @@ public class ScoreBar : MonoBehaviour
 
 	void OnEnable()
 	{
+		// The bar is full at the third star's score.
+		max = DataAssistant.main.levelProfile.thirdStarScore;
 	}
 
 	void Update()

@@ -320,6 +320,8 @@ public class BoardTests
         run.Do("wait 0.1");
         Assert.NotSame(blank, first.sprite);
         Assert.Equal(0.33f, GameObject.Find("Canvas/ScoreBar").GetComponent<Image>().fillAmount, 2);
+        run.Do("wait 10");
+        Assert.Equal(0.33f, GameObject.Find("Canvas/ScoreSlider").GetComponent<Slider>().value, 2);
 
         SessionAssistant.main.score = 3000 - 15;
         OutOfMovesWon(run);
