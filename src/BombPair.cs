@@ -7,7 +7,7 @@ public class BombPair {
     }
 
     public override bool Equals(object obj) {
-        return CompareTo(obj as BombPair);
+        return obj is BombPair && CompareTo(obj as BombPair);
     }
     /// <summary>
     /// Addition ignores order, so (a, b) and (b, a) hash alike, which matches the order-free

@@ -48,7 +48,7 @@ public class ColorMixEffect : BombMixEffect {
             int x = target[i].parentSlot.slot.x;
             int y = target[i].parentSlot.slot.y;
             target[i] = FieldAssistant.main.AddPowerup(x, y, targetBomb);
-            Lightning.CreateLightning(3, transform, target[i].transform, Chip.colors[i]);
+            Lightning.CreateLightning(3, transform, target[i].transform, Chip.colors[target[i].id]);
             yield return new WaitForSeconds(0.1f);
         }
         yield return new WaitForSeconds(0.3f);

@@ -52,9 +52,9 @@ public class DFS
 				c[i, upFlag] = true;
 			if (downFlag >= 0 && downFlag < 9 * 9)
 				c[i, downFlag] = true;
-			if (rightFlag >= 0 && rightFlag < 9 * 9)
+			if (col < 8 && rightFlag >= 0 && rightFlag < 9 * 9)
 				c[i, rightFlag] = true;
-			if (leftFlag >= 0 && leftFlag < 9 * 9)
+			if (col > 0 && leftFlag >= 0 && leftFlag < 9 * 9)
 				c[i, leftFlag] = true;
 		}
         // If every cell is zero, the search starts at cell 0.
@@ -101,13 +101,13 @@ public class DFS
 	{
 		int res;
 		int[] num = new int[] { 0, 1, 2, 3, 4, 5};
-		int index = UnityEngine.Random.Range(0,5);
+		int index = UnityEngine.Random.Range(0,num.Length);
 		res = num[index];
 		int _count = 0;
 		while (_count < 20)
 		{
 			if (num[index] == u)
-				index = UnityEngine.Random.Range(0,5);
+				index = UnityEngine.Random.Range(0,num.Length);
 			else
 			{
 				res = num[index];

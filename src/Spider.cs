@@ -90,7 +90,7 @@ public class Spider : Enemy
                 rnd = NextIndex(rnd);
                 side = (Side)rnd;
             }
-            else if (!slot[side].GetChip() || slot[side].GetIce() || slot.GetBlockByItem() || !(slot[side].gravity))
+            else if (!slot[side].GetChip() || slot[side].GetIce() || slot[side].GetBlockByItem() || !(slot[side].gravity))
             {
                 Debug.Log(Mathf.Abs(slot[side].y - slot.y) + ":Jump far");
                 rnd = NextIndex(rnd);

@@ -12,7 +12,7 @@ public class TutorialElement : MonoBehaviour {
 	void InitializeMethod(string methodName)
 	{
 		System.Type type = typeof(TutorialElement);
-		MethodInfo mi = type.GetMethod(methodName);
+		MethodInfo mi = type.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 		
 		mi.Invoke(this, parameters);
 		

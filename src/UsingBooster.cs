@@ -172,23 +172,23 @@ public class UsingBooster : MonoBehaviour {
                     }
                 }
 
-                if (edit_FireBall)
+                if (edit_FireBall && chip)
                 {
                     ChangeChipByFireBall(chip);
                 }
 
-                if (edit_CrystalBall)
+                if (edit_CrystalBall && chip)
                 {
                     ChangeChipByCrystalBall(chip);
                 }
 
-                if (edit_MagicBook)
+                if (edit_MagicBook && chip)
                 {
                     ChangeChipByBookBomb(chip);
                 }
             } // End of Edit.Booster
 
-            else if (edit_Enemy)
+            else if (edit_Enemy && chip)
             {
                 if (edit_Spider)
                 {
