@@ -482,17 +482,22 @@ public class UsingBooster : MonoBehaviour {
     /// </summary>
     IEnumerator ClearChipByWand()
     {
+        // Takes the selection over, so a press while it clears starts a new one.
+        Dictionary<string, GameObject> selected = objectSelected;
+        List<string> names = objectNames;
+        objectSelected = new Dictionary<string, GameObject>();
+        objectNames = new List<string>();
         for (int i = 0; i < MAX_WAND; i++)
         {
-            GameObject go = objectSelected[objectNames[i]];
-            objectSelected.Remove(go.name);
+            GameObject go = selected[names[i]];
+            selected.Remove(go.name);
 
             DeleteChipChangeEffect(go);
             yield return new WaitForSeconds(0.1f);
         }
 
-        objectSelected.Clear();
-        objectNames.Clear();
+        selected.Clear();
+        names.Clear();
         m_lastSelected = null;
         yield return null;
     }
@@ -600,16 +605,13 @@ public class UsingBooster : MonoBehaviour {
     }
 
     /// <summary>
-    /// Stops a wand clearing still under way, and restores every selected cell it has not cleared
-    /// to white before forgetting it.
+    /// Restores every selected cell to white before forgetting it.
     /// </summary>
     void ClearObjectSeleced()
     {
-        StopAllCoroutines();
         for (int i = 0; i < objectNames.Count; i++)
         {
-            if (objectSelected.ContainsKey(objectNames[i]))
-                objectSelected[objectNames[i]].GetComponent<SpriteRenderer>().color = Color.white;
+            objectSelected[objectNames[i]].GetComponent<SpriteRenderer>().color = Color.white;
         }
 
         objectSelected.Clear();

@@ -202,10 +202,13 @@ public class EditorTests
         {
             using var run = new GameRun().Start();
             PlayLevelOne(run);
+            var chain = Enumerable.Range(0, 8).Select(x => FieldAssistant.main.GetSlot(x, 0).GetChip()).ToList();
             Do(run, "gui Initialize", "gui \"Edit Booster\"", "gui \"Magic Wand\"",
                 "drag " + string.Join(" ", Enumerable.Range(0, 8).Select(x => "Slot_" + x + "x0")), "tap Slot_0x5");
             Assert.DoesNotContain(Engine.Log, l => l.Contains("KeyNotFoundException"));
             Assert.Equal(Color.red, GameObject.Find("Slot_0x5").GetComponent<SpriteRenderer>().color);
+            run.Do("wait 1");
+            Assert.All(chain, c => Assert.True(!c || c.destroing));
         }
         finally { Host.Scenes.DeveloperOverlay = false; }
     }
