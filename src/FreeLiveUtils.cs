@@ -23,7 +23,7 @@ public class FreeLiveUtils : MonoBehaviour {
 		canFreeLive = PlayerPrefs.GetString ("canFreeLive", "yes");
 
 		if (canFreeLive == "no") {
-			if (PlayerPrefs.HasKey ("FreeLiveTimeToAdd")) {
+			if (PlayerPrefs.HasKey ("TimeSpent_FreeLive")) {
 				CalculateTimeDifference ();
 			}
 		} else {

@@ -257,6 +257,7 @@ public class ShopTests
         run.Do("click Btn_VideoLife");
         Assert.Equal(5, LivesUtil.LifeCounter);
         Assert.False(Open("UIServer/MoreLives"));
+        Assert.Equal("no", PlayerPrefs.GetString("canFreeLive"));
 
         run.Do("click Btn_FreeCoin");
         try
@@ -273,5 +274,12 @@ public class ShopTests
         finally { VideoAds.Result = "finished"; }
         Assert.Equal(200, FieldData.main.coin);
         Assert.Equal("yes", FreeCoinIAPUtils.main.canFreeIAP);
+
+        // a restart a day after the free life was used offers it again
+        run.Do("quit");
+        PlayerPrefs.SetString("TimeSpent_FreeLive", UnbiasedTime.Instance.Now().AddDays(-1).ToString());
+        run.Start();
+        Assert.True(run.Scene("Main"));
+        Assert.Equal("yes", PlayerPrefs.GetString("canFreeLive"));
     }
 }
