@@ -142,7 +142,7 @@ public class DailyGiftUtil : MonoBehaviour
 	{
 		// The result is both the reward kind and the index of the highlighted card, so the card
 		// order under grid must match these cases.
-		int rnd = UnityEngine.Random.Range (0, 8);
+		int rnd = UnityEngine.Random.Range (0, 9);
 
 		switch (rnd) {
 		case 0:
@@ -268,7 +268,7 @@ public class DailyGiftUtil : MonoBehaviour
 		int[] a = new int[9]{ 0, 1, 2, 3, 4, 5, 6, 7, 8 };
 
 		for (int i = 0; i < 9; i++) {
-			int rnd = UnityEngine.Random.Range (0, 8);
+			int rnd = UnityEngine.Random.Range (0, 9);
 			int tmp = a [i];
 
 			a [i] = a [rnd];

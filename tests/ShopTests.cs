@@ -18,10 +18,11 @@ public class ShopTests
         using var run = ToMenu();
         run.Do("click Btn_DailyGift");
         int coin = FieldData.main.coin, owned = Owned();
+        UnityEngine.Random.InitState(10); // a seed whose prize is the ninth card, the 1000 coins
         run.Do("click Btn_PlayGift");
         Assert.True(run.Until(() => DailyGift.main.canGift == "no", 5));
         run.Do("wait 0.2");
-        Assert.True(FieldData.main.coin - coin is 50 or 100 ? Owned() == owned : FieldData.main.coin == coin && Owned() == owned + 1);
+        Assert.Equal((coin + DailyGiftUtil.AMOUNT_COIN3, owned), (FieldData.main.coin, Owned()));
         Assert.StartsWith("23:59:", T("Canvas/UIServer/DailyGift/GiftTime/Text"));
         Assert.Equal("no", PlayerPrefs.GetString("canGift"));
 
