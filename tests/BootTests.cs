@@ -87,6 +87,12 @@ public class BootTests
         Assert.InRange(LivesUtil.main.TimeLeft, 595, 600);
         run.Do("away 60");
         Assert.Equal(5, LivesUtil.LifeCounter);
+
+        for (int i = 0; i < 5; i++) FieldData.main.SubtractLive();
+        run.Start();
+        Assert.True(run.Scene("Main"));
+        run.Do("away 1441");
+        Assert.Equal(5, LivesUtil.LifeCounter);
     }
 
     [Fact]

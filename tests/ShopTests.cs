@@ -124,6 +124,8 @@ public class ShopTests
         Assert.Equal("Video completed. \n You will be rewarded 20 coins free!", T("Canvas/Notify/Text"));
         Assert.StartsWith("23:59:", T("Canvas/UIServer/FreeCoinPopup/Btn_FreeCoins/Time"));
         Assert.False(GameObject.Find("Canvas/UIServer/FreeCoinPopup/Btn_FreeCoins").GetComponent<Button>().interactable);
+        run.Do("away 1441");
+        Assert.Equal("yes", FreeCoinIAPUtils.main.canFreeIAP);
     }
 
     [Fact]
