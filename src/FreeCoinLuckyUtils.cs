@@ -137,14 +137,14 @@ public class FreeCoinLuckyUtils : MonoBehaviour {
 	{
 		currentDate = UnbiasedTime.Instance.Now();
 		
-		int currentDay = currentDate.Day;
+		System.DateTime currentDay = currentDate.Date;
 
 		// Falls back to now when nothing is saved, so the first run never counts as a new day.
 		System.DateTime oldDate = System.Convert.ToDateTime (PlayerPrefs.GetString ("TimeSpent_FreeLucky", UnbiasedTime.Instance.Now().ToString()));
 		
-		int oldDay = oldDate.Day;
+		System.DateTime oldDay = oldDate.Date;
 		
-		// Compares only the day of the month.
+		// Compares the calendar date.
 		if(currentDay != oldDay)
 		{
 			isPause = true;
@@ -164,8 +164,8 @@ public class FreeCoinLuckyUtils : MonoBehaviour {
 			':'
 		});
 
-		int oldDay = oldDate.Day;
-		int currentDay = currentDate.Day;
+		System.DateTime oldDay = oldDate.Date;
+		System.DateTime currentDay = currentDate.Date;
 		
 		float differenceHours;
 		differenceHours = float.TryParse (differenceString [0], out differenceHours) ? differenceHours : 0;
