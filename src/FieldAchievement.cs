@@ -303,9 +303,8 @@ public class FieldAchievement : MonoBehaviour
         // nothing.
         if (lv > acvLevel)
         {
-            // Only the highest threshold reached is checked, so skipping from 15 straight to 45
-            // marks only the 40-level achievement and leaves 20 undone until a level between 20
-            // and 39 arrives.
+            // Every threshold reached is checked, so skipping from 15 straight to 45 marks both
+            // the 20-level and the 40-level achievements.
             if (lv >= ACV_50_LEVEL)
             {
                 if (!completes.Contains(ACV_ID_50_LEVEL))
@@ -314,7 +313,7 @@ public class FieldAchievement : MonoBehaviour
                     UIServer.main.ShowAchievement("First Class Magician", "Passed level 50!");
                 }
             }
-            else if (lv >= ACV_40_LEVEL)
+            if (lv >= ACV_40_LEVEL)
             {
                 if (!completes.Contains(ACV_ID_40_LEVEL))
                 {
@@ -322,7 +321,7 @@ public class FieldAchievement : MonoBehaviour
                     UIServer.main.ShowAchievement("Senior Magician", "Passed level 40!");
                 }
             }
-            else if (lv >= ACV_20_LEVEL)
+            if (lv >= ACV_20_LEVEL)
             {
                 if (!completes.Contains(ACV_ID_20_LEVEL))
                 {
@@ -330,7 +329,7 @@ public class FieldAchievement : MonoBehaviour
                     UIServer.main.ShowAchievement("Junior Magician", "Passed level 20!");
                 }
             }
-            else if (lv >= ACV_TUT_LEVEL)
+            if (lv >= ACV_TUT_LEVEL)
             {
                 if (!completes.Contains(ACV_ID_TUT))
                 {
@@ -425,8 +424,8 @@ public class FieldAchievement : MonoBehaviour
         // Adds up stars across calls, so the same level's stars are counted again each time
         // UpdateStar is called for it.
         acvStar = acvStar + star;
-        // As with levels, only the top tier reached is granted on each call; jumping from 40 to 80
-        // completes 75 but not 45.
+        // Only the top tier reached is granted on each call; jumping from 40 to 80 completes 75
+        // but not 45.
         if (acvStar >= ACV_150_STAR)
         {
             if (!completes.Contains(ACV_ID_150_STAR))
