@@ -18,10 +18,11 @@ public class ShopTests
         using var run = ToMenu();
         run.Do("click Btn_DailyGift");
         int coin = FieldData.main.coin, owned = Owned();
+        UnityEngine.Random.InitState(10); // a seed whose prize is the ninth card, the 1000 coins
         run.Do("click Btn_PlayGift");
         Assert.True(run.Until(() => DailyGift.main.canGift == "no", 5));
         run.Do("wait 0.2");
-        Assert.True(FieldData.main.coin - coin is 50 or 100 ? Owned() == owned : FieldData.main.coin == coin && Owned() == owned + 1);
+        Assert.Equal((coin + DailyGiftUtil.AMOUNT_COIN3, owned), (FieldData.main.coin, Owned()));
         Assert.StartsWith("23:59:", T("Canvas/UIServer/DailyGift/GiftTime/Text"));
         Assert.Equal("no", PlayerPrefs.GetString("canGift"));
 
@@ -123,6 +124,8 @@ public class ShopTests
         Assert.Equal("Video completed. \n You will be rewarded 20 coins free!", T("Canvas/Notify/Text"));
         Assert.StartsWith("23:59:", T("Canvas/UIServer/FreeCoinPopup/Btn_FreeCoins/Time"));
         Assert.False(GameObject.Find("Canvas/UIServer/FreeCoinPopup/Btn_FreeCoins").GetComponent<Button>().interactable);
+        run.Do("away 1441");
+        Assert.Equal("yes", FreeCoinIAPUtils.main.canFreeIAP);
     }
 
     [Fact]
@@ -257,6 +260,7 @@ public class ShopTests
         run.Do("click Btn_VideoLife");
         Assert.Equal(5, LivesUtil.LifeCounter);
         Assert.False(Open("UIServer/MoreLives"));
+        Assert.Equal("no", PlayerPrefs.GetString("canFreeLive"));
 
         run.Do("click Btn_FreeCoin");
         try
@@ -273,5 +277,12 @@ public class ShopTests
         finally { VideoAds.Result = "finished"; }
         Assert.Equal(200, FieldData.main.coin);
         Assert.Equal("yes", FreeCoinIAPUtils.main.canFreeIAP);
+
+        // a restart a day after the free life was used offers it again
+        run.Do("quit");
+        PlayerPrefs.SetString("TimeSpent_FreeLive", UnbiasedTime.Instance.Now().AddDays(-1).ToString());
+        run.Start();
+        Assert.True(run.Scene("Main"));
+        Assert.Equal("yes", PlayerPrefs.GetString("canFreeLive"));
     }
 }
