@@ -143,6 +143,12 @@ public class FB_Controller : MonoBehaviour {
                     Debug.Log("It's is the halt!");
                     afterlogin();
                 }
+                else
+                {
+                    // A cancelled dialog ends the waits for this login, so a later tap tries again.
+                    StopAllCoroutines();
+                    isShare = isShareNormal = false;
+                }
             }
             else
             {
@@ -186,7 +192,7 @@ public class FB_Controller : MonoBehaviour {
         public void shareGame()
         {
             // While a login-then-share coroutine is pending, further taps are ignored; the
-            // coroutine clears the flag when it ends.
+            // coroutine clears the flag when it ends, or a cancelled login does.
             if (isShare) return;
             if (!Facebook.Unity.FB.IsLoggedIn)
             {
@@ -217,8 +223,8 @@ public class FB_Controller : MonoBehaviour {
             setInit();
 			int iBegin = 1;
 			int iFailed = 1;
-			// Waits until afterlogin writes FBlogout=0 or a login error writes failedFB=0. If
-			// neither flag changes, the loop keeps polling and isShare stays true.
+			// Waits until afterlogin writes FBlogout=0 or a login error writes failedFB=0. A
+			// cancelled login stops this coroutine and clears isShare instead.
 			while (iBegin == 1 && iFailed == 1)
 			{
                 yield return new WaitForSeconds(0.1f);
@@ -435,7 +441,7 @@ public class FB_Controller : MonoBehaviour {
     //LogOut
     public void Logout()
     {
-        PlayerPrefs.SetInt("FBlogout", 0);
+        PlayerPrefs.SetInt("FBlogout", 1);
         FB.LogOut();
     }
 

@@ -79,7 +79,8 @@ public class UIMain : MonoBehaviour {
 	public void OnClick_FB() {
 
 		FB_Controller.main.setInit();
-        StartCoroutine(ILoadAndWaitMoney());
+        StopCoroutine("ILoadAndWaitMoney");
+        StartCoroutine("ILoadAndWaitMoney");
     }
 
     private IEnumerator ILoadFB() {

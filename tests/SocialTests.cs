@@ -61,17 +61,26 @@ public class SocialTests
     static bool Open(string page) => GameObject.Find(page) != null;
 
     [Fact]
-    public void ConnectOnTheTitleAddsTheBonusAndPostsTheSumOfHighScores()
+    public void ConnectOnTheTitleAddsTheBonusOnceAndPostsTheSumOfHighScoresAndALogoutSignsOut()
     {
-        using var run = Title();
+        using var run = Title("cancel");
+        run.Do("click Btn_FB");
+        FB.LoginAnswer = "success";
         run.Do("click Btn_FB");
         Assert.True(run.Until(() => FieldData.main.coin == 300));
+        run.Do("wait 1");
+        Assert.Equal(300, FieldData.main.coin);
         Assert.Equal(0, PlayerPrefs.GetInt("FBlogout", 1));
         Assert.Equal(1, PlayerPrefs.GetInt("flagFB"));
         Assert.False(GameObject.Find("Btn_FB"));
         var score = Assert.Single(GameSparksServer.Ranking());
         Assert.Equal(("777", 5500L), (score.Player.FacebookId, score.Value));
         Assert.Equal(3, FB_Preference.Friends.Count);
+
+        run.Do("call FB_Controller.Logout");
+        run.Do("call UIMain.OnClick_Leaderboard");
+        Assert.True(Open("Login"));
+        Assert.False(Open("Pane"));
     }
 
     [Fact]
@@ -204,9 +213,13 @@ public class SocialTests
     }
 
     [Fact]
-    public void ShareBeforeLoginLogsInFirstThenSharesOnce()
+    public void ShareBeforeLoginLogsInFirstThenSharesOnceAlsoAfterACancelledLogin()
     {
         using var run = Menu();
+        FB.LoginAnswer = "cancel";
+        run.Do("call FB_Controller.shareGame");
+        run.Do("wait 1");
+        FB.LoginAnswer = "success";
         run.Do("call FB_Controller.shareGame");
         run.Do("call FB_Controller.shareGame");
         Assert.True(run.Until(() => FB.Shares.Count > 0));
