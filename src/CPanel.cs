@@ -30,6 +30,7 @@ public class CPanel : MonoBehaviour {
 				return;
 			}
 			
+			GetComponent<Animation>()[currentClip].time = 0;
 			// Samples frame zero before the panel renders so it does not flash in its final state.
 			Update();
 		}

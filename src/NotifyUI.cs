@@ -104,6 +104,7 @@ public class NotifyUI : MonoBehaviour
                 return;
 
             }
+            GetComponent<Animation>()[currentClip].time = 0f;
             Update();
         }
         if (currentClip == string.Empty)

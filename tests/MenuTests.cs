@@ -247,6 +247,23 @@ public class MenuTests
     }
 
     [Fact]
+    public void APageShownAgainPlaysItsShowClipFromTheStart()
+    {
+        using var run = ToMenu();
+        var panel = GameObject.Find("Canvas/UIServer").transform.Find("WorldSelect").GetComponent<CPanel>();
+        panel.show = "show";
+        var clip = panel.GetComponent<Animation>()["show"];
+        for (int i = 0; i < 2; i++)
+        {
+            run.Do("click Btn_World");
+            Assert.InRange(clip.time, 0f, 0.1f);
+            run.Do("wait 2");
+            Assert.True(clip.time >= clip.length);
+            run.Do("key Escape");
+        }
+    }
+
+    [Fact]
     public void TheTitleListsTheAchievementsAndItsQuitPopupEndsTheProgram()
     {
         using var run = new GameRun().Start();
