@@ -78,7 +78,7 @@ public class AudioMenu : MonoBehaviour {
 			music.Play();
 		}
 		
-		while (delay < 0)
+		while (delay < 1)
 		{
 			music.volume = delay * AssistantSetting.musicVolume;
 			delay += Time.unscaledDeltaTime;

@@ -355,6 +355,9 @@ public class FB_Controller : MonoBehaviour {
         {
 			List<object> friendList = Util.DeserializeScores(result.RawResult);
 			FB_Preference.Friends = friendList;
+			listIdFriends.Clear();
+			listIdchoose.Clear();
+			CountInvite = 0;
 			foreach (object o in friendList)
 			{
 				// Each entry must contain picture.data dictionaries; a missing key or a different
@@ -363,8 +366,7 @@ public class FB_Controller : MonoBehaviour {
 				var picture = (Dictionary<string, object>)entry["picture"];
 				var pictureData = (Dictionary<string, object>)picture["data"];
 
-				// Every friend goes into both lists, and CountInvite is static, so it keeps
-				// growing across calls and scenes.
+				// Every friend goes into both lists and counts in CountInvite, once per call.
 				listIdFriends.Add(entry["id"].ToString());
 				listIdchoose.Add(entry["id"].ToString());
 				CountInvite++;

@@ -15,11 +15,11 @@ public class UIFB : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Stores 0 under "dontshowagain", the same value OnClick_Close writes.
+	/// Stores 1 under "dontshowagain"; OnClick_Close writes 0.
 	/// </summary>
 	public void OnClick_DontShow()
 	{
-		PlayerPrefs.SetInt("dontshowagain", 0);
+		PlayerPrefs.SetInt("dontshowagain", 1);
 	}
 
 	public void OnClick_Close()
