@@ -503,8 +503,14 @@ public class MapEditor : MonoBehaviour
         strSpiderLv = _level.spiderAge.ToString();
         strFrogLv = _level.frogAge.ToString();
         strPenguineLv = _level.penguineAge.ToString();
-        // The objects are rebuilt on top of the existing slot children. Those children are not
-        // cleared first, so any item this level lacks stays on screen.
+        // The earlier level's pieces go at once, so GenerateItem builds this level's afresh.
+        foreach (GameObject slot in SlotList.Values)
+        {
+            while (slot.transform.childCount > 0)
+            {
+                DestroyImmediate(slot.transform.GetChild(0).gameObject);
+            }
+        }
         GenerateItem();
     }
     private void SaveMap()

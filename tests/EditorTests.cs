@@ -82,6 +82,9 @@ public class EditorTests
         Assert.Contains("31: slot2", show);
         Assert.Contains("56: slot0 Block(block1)", show);
         Assert.Contains("67: slot0 FireBomb(fire2)", show);
+        // Loading another level takes the earlier level's pieces off the board.
+        Do(run, "gui Level: 2", "gui Load");
+        Assert.DoesNotContain("Block", run.Do("show"));
     }
 
     [Fact]
