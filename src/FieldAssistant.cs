@@ -100,7 +100,7 @@ public class FieldAssistant : MonoBehaviour
 				else if (profile.fixedBottle[i] || bottle[x, y])
 					NewPiece("Bottle", s, position);
 				else if (profile.chip[i] > 0)
-					NewSimpleChip(s, position, profile.chip[i]);
+					NewSimpleChip(s, position, profile.chip[i] - 1);
 				if (profile.web[i] > 0)
 					NewWeb(s, profile.web[i]);
 				if (profile.Ices[i] > 0)

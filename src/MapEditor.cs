@@ -32,7 +32,7 @@ public class MapEditor : MonoBehaviour
     public Transform itemPref;
     /// <summary>
     /// The per-cell arrays use 0 for an empty cell. Block, web, ice and enemy store their level +
-    /// 1, so a level 0 web is stored as 1.
+    /// 1, so a level 0 web is stored as 1; a plain chip stores its colour + 1, a bomb its colour.
     /// </summary>
     int[] slots = new int[81];
     int[] chips = new int[81];
@@ -378,7 +378,7 @@ public class MapEditor : MonoBehaviour
         if (edit_Chip && m_normal)
         {
             GetNewChip(index, chip_id);
-            chips[index] = chip_id;
+            chips[index] = _powerup[index] > 0 ? chip_id : chip_id + 1;
         }
         else if (edit_Powerup && m_normal)
         {
@@ -884,15 +884,14 @@ public class MapEditor : MonoBehaviour
         {
             GetNewSlot(i);
         }
-        // Chips are drawn only for tutorial levels, and only for ids above 0. Colour 0 (Red) is
-        // never drawn.
+        // Chips are drawn only for tutorial levels, and only for cells that hold one.
         if (edit_Tutorial)
         {
             for (int i = 0; i < 81; i++)
             {
                 if (chips[i] > 0)
                 {
-                    GetNewChip(i, chips[i]);
+                    GetNewChip(i, chips[i] - 1);
                 }
             }
         }

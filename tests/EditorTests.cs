@@ -37,7 +37,7 @@ public class EditorTests
         using var run = Editor();
         Do(run, "gui Level: 12", "gui Move 25", "gui \"First Star Score:\" 3000", "gui \"Second Star Score:\" 6000",
             "gui \"Third Star Score:\" 9000", "gui \"Chip Count:\" 5", "gui \"Web Target\"",
-            "gui Chip", "gui Blue", "tap 0", "gui Chip",
+            "gui Chip", "tap 1", "gui Blue", "tap 0", "gui Chip",
             "gui Web", "tap 40", "gui Web",
             "gui Ice", "gui Ice 1", "tap 41", "gui Ice",
             "gui #26", "gui Block 2", "tap 42", "gui #26",
@@ -50,7 +50,7 @@ public class EditorTests
         Assert.Equal((12, 12, 9, 9, 5, 25), (p.level, p.levelID, p.width, p.height, p.chipCount, p.moveCount));
         Assert.Equal((3000, 6000, 9000), (p.firstStarScore, p.secondStarScore, p.thirdStarScore));
         Assert.Equal((FieldTarget.Web, GameMode.Move, 1), (p.target, p.gameMode, p.bottleCount));
-        Assert.Equal(2, p.chip[0]);
+        Assert.Equal((3, 1), (p.chip[0], p.chip[1]));
         Assert.Equal(1, p.web[40]);
         Assert.Equal(2, p.Ices[41]);
         Assert.Equal(3, p.block[42]);
@@ -59,7 +59,7 @@ public class EditorTests
         Assert.Equal((2, 2), (p.powerup[60], p.chip[60]));
         Assert.Equal(new[] { 81, 81, 81, 81, 81, 81, 81, 81, 81, 9 },
             new[] { p.slot.Length, p.chip.Length, p.web.Length, p.block.Length, p.Ices.Length, p.powerup.Length, p.enemy.Length, p.bat.Length, p.fixedBottle.Length, p.bottle.Length });
-        Assert.Equal(8, p.chip.Concat(p.web).Concat(p.Ices).Concat(p.block).Concat(p.enemy).Concat(p.bottle).Concat(p.powerup).Count(v => v != 0));
+        Assert.Equal(9, p.chip.Concat(p.web).Concat(p.Ices).Concat(p.block).Concat(p.enemy).Concat(p.bottle).Concat(p.powerup).Count(v => v != 0));
         Assert.Equal(new[] { "CrystalBomb" }, Pieces("60"));
         Assert.Contains("42: slot0 Block(block2)", run.Do("show"));
     }
@@ -143,7 +143,7 @@ public class EditorTests
         Do(run, "gui Level: 31", "gui Save");
         var p = Saved(run, 31);
         Assert.Equal(new[] { 0, 1, 2, 0 }, p.slot.Take(4));
-        Assert.Equal((3, FieldTarget.Mission, GameMode.Timer, 90), (p.chip[4], p.target, p.gameMode, p.duraction));
+        Assert.Equal((4, FieldTarget.Mission, GameMode.Timer, 90), (p.chip[4], p.target, p.gameMode, p.duraction));
     }
 
     static string[] PlayLevelOne(GameRun run)
@@ -160,13 +160,14 @@ public class EditorTests
     public void TheGamePlaysTheSavedLevelAfterARestart()
     {
         using var run = Editor();
-        Do(run, "gui Load", "gui #26", "tap 0", "gui #26", "gui Web", "tap 40", "gui Web",
+        Do(run, "gui Load", "gui #26", "tap 0", "gui #26", "gui Chip", "tap 1", "gui Chip", "gui Web", "tap 40", "gui Web",
             "gui Enemy", "gui Enemy 1", "tap 80", "gui Enemy", "gui Through", "tap 8", "gui Save");
 
         run.Start();
         var board = PlayLevelOne(run);
         Assert.StartsWith("#", board[0]);
         Assert.EndsWith("|", board[0]);
+        Assert.Equal("0", board[0].Split(' ', System.StringSplitOptions.RemoveEmptyEntries)[1]);
         Assert.Equal("w", board[4].Split(' ', System.StringSplitOptions.RemoveEmptyEntries)[4].Substring(1));
         Assert.EndsWith("G", board[8]);
     }
